@@ -281,7 +281,7 @@ namespace Tactics
         public int maxAp()
         {
             int max = maxBaseAp();
-            if (buff == Buff.Hasten)
+            if (buff == Buff.Speed)
             {
                 max += 2;
             }
@@ -988,7 +988,7 @@ namespace Tactics
             else
                 blinkCount--;
 
-            Color color = new Color(255, 255, 255, (Byte)MathHelper.Clamp(fade, 0, 255));
+            Color color = new Color(255, 255, 255, (int)MathHelper.Clamp(fade, 0, 255));
             // The aura is capped at alpha 180, so it stays translucent even when the unit is fully
             // opaque.
             Color col = g.makeColor(Color.White, (Byte)MathHelper.Clamp(fade, 0, 180));
@@ -1304,7 +1304,7 @@ namespace Tactics
                 case Buff.Attack: str = "Pumped"; break;
                 case Buff.Defense: str = "Gaurded"; break;
                 case Buff.Healing: str = "Healing"; break;
-                case Buff.Hasten: str = "Hastened"; break;
+                case Buff.Speed: str = "Hastened"; break;
                 default: str = "None"; break;
             }
 

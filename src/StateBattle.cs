@@ -273,7 +273,7 @@ namespace Tactics
 				mnuDetails.Toggled += new MenuItemClickedHandler(this.evShowDetails);
 				mnuDetails.Untoggled += new MenuItemClickedHandler(this.evHideDetails);
 
-				mnuMute.Toggle = g.muteAll;
+				mnuMute.Toggle = g.Mute;
 				mnuMusic.Toggle = !g.muteMusic;
 				mnuSpeed.Toggle = g.gameSpeed != 1;
 				mnuDetails.Toggle = g.lockActorDetails;
@@ -320,7 +320,7 @@ namespace Tactics
 		  private void evPlayMusic()
 		  {
 				g.muteMusic = false;
-				if (!g.muteAll)
+				if (!g.Mute)
 				{
 					 try
 					 {
