@@ -147,6 +147,7 @@ namespace Tactics
                 Animation.init();
                 CMapArrow.init();
                 CMapLocator.init();
+                Map.init();
                 MenuState.init();
                 StateBattle.init();
                 StateDialog.Init();
