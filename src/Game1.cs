@@ -270,11 +270,8 @@ namespace Tactics
             }
             finally
             {
-                // While loading, the frame sleeps 16 ms so the loader thread gets more CPU time.
-                if (!g.contentLoaded)
-                {
-                    Thread.Sleep(16);
-                }
+                // No sleep while loading: MonoGame runs the loader thread's texture and font work
+                // on this thread between frames, so a longer frame only slows the loader down.
                 g.loadlock.WaitOne();
             }
         }
