@@ -68,8 +68,10 @@ namespace Tactics.Tests
                 catch (Exception e) { error = e; }
                 done.Set();
             });
-            if (!done.Wait(30000))
-                throw new TimeoutException("the game ran no frame");
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done.Wait(20))
+                if (Exited || watch.ElapsedMilliseconds > 30000)
+                    throw new TimeoutException("the game ran no frame");
             if (error != null)
                 throw new Exception("in the game's frame", error);
             return result;

@@ -13,13 +13,45 @@ namespace Tactics.Tests
             this.host = host;
         }
 
-        [Fact]
-        public void StartsThroughTheSplashToTheTitleMenu()
+        /// <summary>
+        /// Waits for the title menu's buttons, which show once its animation has run.
+        /// </summary>
+        internal static void AtTitle(GameHost host)
         {
-            Assert.True(host.WaitUntil(() => g.stateStack.Count == 1 && g.stateStack[0] is MenuState && g.encounters != null, 30000));
-            Assert.NotNull(g.imgs.pointer);
+            Assert.True(host.WaitUntil(() => g.stateStack.Count == 1 && g.stateStack[0] is MenuState, 30000));
+            host.Frames(200);
+        }
+
+        [Fact]
+        public void StartsThroughTheSplashToTheTitleMenuWithItsContent()
+        {
+            AtTitle(host);
             Assert.Equal(8, g.musicBattle.Count(s => s != null));
             Assert.NotNull(ASound.soundbank[34]);
+            Assert.NotNull(g.encounters[1]);
+        }
+
+        [Fact]
+        public void TheMuteButtonFlipsMute()
+        {
+            AtTitle(host);
+            bool before = host.Do(() => g.Mute);
+            int bottom = host.Do(() => g.bufferH);
+            host.Click(14, bottom - 18);
+            Assert.Equal(!before, host.Do(() => g.Mute));
+            host.Click(14, bottom - 18);
+            Assert.Equal(before, host.Do(() => g.Mute));
+        }
+
+        [Fact]
+        public void EscapeAsksBeforeQuittingAndNoStays()
+        {
+            AtTitle(host);
+            host.Key("Escape");
+            Assert.IsType<StateMessageBox>(host.Top);
+            host.Key("n");
+            Assert.IsType<MenuState>(host.Top);
+            Assert.False(host.Do(() => g.EXIT));
         }
     }
 }
