@@ -18,8 +18,25 @@ namespace Tactics
   class ControlArray
   {
     public List<Control> controls = new List<Control>();
-    public void Add(Control control) { throw new System.NotImplementedException(); }
-    public void Update() { throw new System.NotImplementedException(); }
-    public void Draw() { throw new System.NotImplementedException(); }
+    public void Add(Control control)
+    {
+      controls.Add(control);
+    }
+
+    /// <summary>
+    /// Updates the controls in the order they were added. A click handler may add to the list, so
+    /// it is walked by index.
+    /// </summary>
+    public void Update()
+    {
+      for (int i = 0; i < controls.Count; i++)
+        controls[i].Update();
+    }
+
+    public void Draw()
+    {
+      for (int i = 0; i < controls.Count; i++)
+        controls[i].Draw();
+    }
   }
 }
