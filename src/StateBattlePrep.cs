@@ -117,10 +117,9 @@ namespace Tactics
             if (id == 0)
             {
                 Random rand = new Random();
-                // Next(Count - 1) + 1 leaves out index 0. For example, with 4 entries it picks
-                // index 1, 2 or 3. This assumes the random entry is at index 0 and not the last
-                // one added, so the two placements must match.
-                id = available.availableActors[rand.Next(available.availableActors.Count - 1) + 1];
+                // Next(Count - 1) leaves out the last index, the random entry, which ClassList
+                // keeps last. For example, with 4 entries it picks index 0, 1 or 2.
+                id = available.availableActors[rand.Next(available.availableActors.Count - 1)];
             }
             // When the squad is full the choice is refused with a sound, and both lists stay
             // unchanged.
