@@ -218,9 +218,9 @@ namespace Tactics
 
                     try
                     {
-                        // currentUser is always empty here, so a player marked mustStayLoggedIn
-                        // with a non-empty user shows the logged-out screen.
-                        string currentUser = "";
+                        // The signed-in user is the system user; a player marked mustStayLoggedIn
+                        // whose user differs from it shows the logged-out screen.
+                        string currentUser = System.Environment.UserName;
                         userHasLoggedOut = false;
                         if (g.player.mustStayLoggedIn)
                         {
