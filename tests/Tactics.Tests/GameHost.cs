@@ -116,7 +116,8 @@ namespace Tactics.Tests
         public void Pointer(int x, int y)
         {
             float ratio = Do(() => g.pixelRatio);
-            XDo("mousemove " + (int)(x * ratio + ratio / 2) + " " + (int)(y * ratio + ratio / 2));
+            Rectangle window = Do(() => game.Window.ClientBounds);
+            XDo("mousemove " + (window.X + (int)(x * ratio + ratio / 2)) + " " + (window.Y + (int)(y * ratio + ratio / 2)));
             Frames(2);
         }
 

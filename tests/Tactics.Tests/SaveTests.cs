@@ -33,7 +33,7 @@ namespace Tactics.Tests
             Assert.Equal(1, host.Do(() => g.encounters[1].state));
             Assert.Contains(host.Do(() => g.encounters[1].unlockable), host.Do(() => g.availableActors));
             host.Frames(200);
-            int y = host.Do(() => g.bufferH - 80 + 8);
+            int y = host.Do(() => (g.HD ? g.bufferH - 80 : g.bufferH - 55) + 8);
             host.Click(host.Do(() => g.bufferW / 2), y);
             Assert.True(host.WaitUntil(() => g.stateStack[0] is StateWorld, 5000));
             Assert.Equal(1, host.Do(() => ((StateWorld)g.stateStack[0]).targetEncounter));
