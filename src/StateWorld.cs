@@ -230,6 +230,7 @@ namespace Tactics
                         if (g.world.world[x, y] == -targetEncounter)
                         {
                             nState = EWorldState.WaitForAction;
+                            g.savedEncounter = targetEncounter;
                         }
                         else
                         {

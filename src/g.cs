@@ -426,8 +426,6 @@ namespace Tactics
                 StorageDevice device = players.device(1);
                 if (device == null || !device.IsConnected)
                     throw new IOException("No storage device is selected.");
-                if (currEncounter != null)
-                    savedEncounter = currEncounter.id;
                 using (StorageContainer container = openContainer(device))
                 using (StreamWriter w = new StreamWriter(container.CreateFile(SAVE_FILE)))
                 {
