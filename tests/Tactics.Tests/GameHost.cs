@@ -68,8 +68,10 @@ namespace Tactics.Tests
                 catch (Exception e) { error = e; }
                 done.Set();
             });
-            if (!done.Wait(30000))
-                throw new TimeoutException("the game ran no frame");
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done.Wait(20))
+                if (Exited || watch.ElapsedMilliseconds > 30000)
+                    throw new TimeoutException("the game ran no frame");
             if (error != null)
                 throw new Exception("in the game's frame", error);
             return result;
@@ -114,7 +116,8 @@ namespace Tactics.Tests
         public void Pointer(int x, int y)
         {
             float ratio = Do(() => g.pixelRatio);
-            XDo("mousemove " + (int)(x * ratio + ratio / 2) + " " + (int)(y * ratio + ratio / 2));
+            Rectangle window = Do(() => game.Window.ClientBounds);
+            XDo("mousemove " + (window.X + (int)(x * ratio + ratio / 2)) + " " + (window.Y + (int)(y * ratio + ratio / 2)));
             Frames(2);
         }
 
