@@ -153,11 +153,10 @@ namespace Tactics
     }
 
     /// <summary>
-    /// Draws the screen below, dimmed, with a title and a line of text centred on it.
+    /// Dims what is drawn so far and centres a title and lines of text ('_' breaks them) on it.
     /// </summary>
     internal static void DrawNotice(SpriteFont font, string title, Color color, string text)
     {
-      g.stateStack[1].Draw();
       g.spriteBatch.Draw(g.pixel, new Rectangle(0, 0, g.bufferW, g.bufferH), g.makeColor(Color.Black, (byte)120));
       Vector2 size = font.MeasureString(title);
       g.spriteBatch.DrawString(font, title, new Vector2((int)(g.bufferW / 2 - size.X / 2), (int)(g.bufferH / 2 - size.Y)), color);
@@ -177,6 +176,7 @@ namespace Tactics
 
     public override void Draw()
     {
+      g.stateStack[1].Draw();
       DrawNotice(g.fontLarger, "Paused", Color.Goldenrod, "Press any key or click to continue");
     }
   }
@@ -198,13 +198,15 @@ namespace Tactics
 
     public override void Draw()
     {
+      g.stateStack[1].Draw();
       StatePause.DrawNotice(g.fontBigNums, "Defeat", Color.Firebrick, "All your warriors have fallen._Press any key or click to return to the character select");
     }
   }
 
   /// <summary>
   /// Shown by Game1 while player 1's user is not the one signed in. It removes itself once that is
-  /// no longer so, or on a key press or click.
+  /// no longer so, or on a key press or click. It can come over any screen, some of which draw the
+  /// one below them, so it draws only its notice.
   /// </summary>
   class StateLoggedOut : State
   {
