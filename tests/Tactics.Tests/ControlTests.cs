@@ -77,8 +77,8 @@ namespace Tactics.Tests
 
         /// <summary>
         /// Moves the pointer to a point of the game's buffer and waits until the game has it. Unlike
-        /// GameHost.Pointer it adds the window's place on the screen, since the window is centred
-        /// and not at the corner.
+        /// GameHost.Pointer it nudges the pointer after the warp, since the game does not always see
+        /// a bare warp, and the hover tests have no click to carry the move.
         /// </summary>
         void Pointer(int x, int y)
         {
