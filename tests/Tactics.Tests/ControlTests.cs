@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using Xunit;
 
 namespace Tactics.Tests
@@ -59,52 +58,6 @@ namespace Tactics.Tests
                 g.stateStack.Clear();
                 g.stateStack.AddRange(saved);
             });
-            host.Frames(2);
-        }
-
-        static string XDo(string args)
-        {
-            ProcessStartInfo info = new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true };
-            using (Process p = Process.Start(info))
-            {
-                string output = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                return output;
-            }
-        }
-
-        static int windowX = -1, windowY;
-
-        /// <summary>
-        /// Moves the pointer to a point of the game's buffer and waits until the game has it. Unlike
-        /// GameHost.Pointer it nudges the pointer after the warp, since the game does not always see
-        /// a bare warp, and the hover tests have no click to carry the move.
-        /// </summary>
-        void Pointer(int x, int y)
-        {
-            if (windowX < 0)
-            {
-                string window = XDo("search --pid " + Environment.ProcessId).Split('\n')[0];
-                foreach (string line in XDo("getwindowgeometry --shell " + window).Split('\n'))
-                {
-                    if (line.StartsWith("X=")) windowX = int.Parse(line.Substring(2));
-                    if (line.StartsWith("Y=")) windowY = int.Parse(line.Substring(2));
-                }
-            }
-            float ratio = host.Do(() => g.pixelRatio);
-            XDo("mousemove " + (windowX + (int)(x * ratio + ratio / 2)) + " " + (windowY + (int)(y * ratio + ratio / 2)));
-            // A warp into the window after the pointer left it goes unseen until the pointer moves.
-            XDo("mousemove_relative 1 0");
-            XDo("mousemove_relative -- -1 0");
-            Assert.True(host.WaitUntil(() => g.mouse.x == x && g.mouse.y == y, 5000), "the pointer did not reach " + x + "," + y);
-        }
-
-        void Click(int x, int y)
-        {
-            Pointer(x, y);
-            XDo("mousedown 1");
-            host.Frames(2);
-            XDo("mouseup 1");
             host.Frames(2);
         }
 
@@ -181,7 +134,7 @@ namespace Tactics.Tests
             Push(prep, manager, battle, new StateDefeat());
             host.Frames(3);
             Assert.IsType<StateDefeat>(host.Top);
-            Click(20, 20);
+            host.Click(20, 20);
             Assert.Same(prep, host.Top);
         }
 
@@ -232,13 +185,13 @@ namespace Tactics.Tests
                 screen.controls.Add(menu);
             });
             Push(screen);
-            Pointer(110, menu.y + menu.h - 6);
+            host.Pointer(110, menu.y + menu.h - 6);
             Assert.True(host.Do(() => menu.mouseover));
             Assert.Equal(1, host.Do(() => menu.numOver));
             Assert.Same(second, host.Do(() => menu.itemOver));
-            Pointer(300, 20);
+            host.Pointer(300, 20);
             Assert.Equal(-1, host.Do(() => menu.numOver));
-            Click(300, 20);
+            host.Click(300, 20);
             Assert.Equal(1, off);
         }
 
@@ -259,9 +212,9 @@ namespace Tactics.Tests
                 screen.controls.Add(menu);
             });
             Push(screen);
-            Click(110, menu.y + menu.h / 2);
+            host.Click(110, menu.y + menu.h / 2);
             Assert.True(host.Do(() => item.Toggle));
-            Click(110, menu.y + menu.h / 2);
+            host.Click(110, menu.y + menu.h / 2);
             Assert.False(host.Do(() => item.Toggle));
             Assert.Equal(new[] { "on", "off" }, raised);
         }
@@ -288,7 +241,7 @@ namespace Tactics.Tests
             Assert.Equal(new List<int> { 7, 3, 12, 0 }, host.Do(() => new List<int>(list.availableActors)));
             Assert.Equal(4, host.Do(() => list.Count()));
             // The second entry, one row of 34 pixels down.
-            Click(60, 20 + 34 + 17);
+            host.Click(60, 20 + 34 + 17);
             Assert.Equal(new List<int> { 3 }, selected);
         }
 
@@ -305,10 +258,10 @@ namespace Tactics.Tests
                 screen.controls.Add(mute);
             });
             Push(screen);
-            Click(16, 108);
+            host.Click(16, 108);
             Assert.Equal(1, clicks);
             host.Do(() => mute.visible = false);
-            Click(16, 108);
+            host.Click(16, 108);
             Assert.Equal(1, clicks);
         }
     }

@@ -111,14 +111,18 @@ namespace Tactics.Tests
         }
 
         /// <summary>
-        /// Moves the pointer to a point of the game's buffer.
+        /// Moves the pointer to a point of the game's buffer and waits until the game has it. A
+        /// warp into the window after the pointer left it goes unseen until the pointer moves, so
+        /// the pointer is nudged after it.
         /// </summary>
         public void Pointer(int x, int y)
         {
             float ratio = Do(() => g.pixelRatio);
             Rectangle window = Do(() => game.Window.ClientBounds);
             XDo("mousemove " + (window.X + (int)(x * ratio + ratio / 2)) + " " + (window.Y + (int)(y * ratio + ratio / 2)));
-            Frames(2);
+            XDo("mousemove_relative 1 0");
+            XDo("mousemove_relative -- -1 0");
+            Assert.True(WaitUntil(() => g.mouse.x == x && g.mouse.y == y, 5000), "the pointer did not reach " + x + "," + y);
         }
 
         public void Click(int x, int y)
