@@ -185,23 +185,23 @@ namespace Tactics
                         Vector2 pos = new Vector2(left + g.isoX(i, j, 0), top + g.isoY(i, j, stack.Count));
                         if (highlight1 != null && highlight1[i, j])
                         {
-                            g.spriteBatch.Draw(blockTop, pos, new Color(80, 160, 255) * 0.5f);
+                            g.spriteBatch.Draw(blockTop, pos, g.makeColor(new Color(80, 160, 255), 0.5f));
                         }
                         if (highlight2 != null && highlight2[i, j])
                         {
-                            g.spriteBatch.Draw(blockTop, pos, new Color(255, 70, 50) * 0.5f);
+                            g.spriteBatch.Draw(blockTop, pos, g.makeColor(new Color(255, 70, 50), 0.5f));
                         }
                         if (highlight3 != null && highlight3[i, j])
                         {
-                            g.spriteBatch.Draw(blockTop, pos, new Color(255, 220, 60) * 0.4f);
+                            g.spriteBatch.Draw(blockTop, pos, g.makeColor(new Color(255, 220, 60), 0.4f));
                         }
                         if (selectedActor != null && selectedActor.ix == i && selectedActor.iy == j)
                         {
-                            g.spriteBatch.Draw(blockTop, pos, new Color(255, 255, 160) * 0.5f);
+                            g.spriteBatch.Draw(blockTop, pos, g.makeColor(new Color(255, 255, 160), 0.5f));
                         }
                         if (i == cx && j == cy)
                         {
-                            g.spriteBatch.Draw(blockTop, pos, Color.White * 0.6f);
+                            g.spriteBatch.Draw(blockTop, pos, g.makeColor(Color.White, 0.6f));
                         }
                     }
                     if (showActorB)
