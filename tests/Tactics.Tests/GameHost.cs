@@ -82,12 +82,22 @@ namespace Tactics.Tests
             Do(() => { action(); return 0; });
         }
 
+        /// <summary>
+        /// Waits for count frames, however long they take, unless the game runs none for 30 s.
+        /// </summary>
         public void Frames(int count)
         {
-            int end = game.frames + count;
+            int end = game.frames + count, seen = game.frames;
             Stopwatch watch = Stopwatch.StartNew();
-            while (game.frames < end && !Exited && watch.ElapsedMilliseconds < 60000)
+            while (game.frames < end && !Exited && watch.ElapsedMilliseconds < 30000)
+            {
+                if (game.frames != seen)
+                {
+                    seen = game.frames;
+                    watch.Restart();
+                }
                 Thread.Sleep(5);
+            }
         }
 
         public bool WaitUntil(Func<bool> condition, int timeoutMs)

@@ -27,6 +27,10 @@ namespace Tactics.Tests
         {
             AtTitle(host);
             Assert.Equal(8, g.musicBattle.Count(s => s != null));
+            // MonoGame 3.8.1 can deadlock the game thread when it stops or starts a song just as a
+            // streamed song ends, so songs are long enough that one rarely ends.
+            Assert.All(g.musicBattle.Concat(new[] { g.musicTitle, g.musicMap, g.musicVictory, StateIntro.song }),
+                s => Assert.True(s.Duration >= System.TimeSpan.FromMinutes(10), s.Name + " is " + s.Duration));
             Assert.NotNull(ASound.soundbank[34]);
             Assert.NotNull(g.encounters[1]);
         }
