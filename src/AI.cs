@@ -82,7 +82,7 @@ namespace Tactics {
             {
                 Actor target = null;
                 foreach (Actor act in g.gs.actors) {
-                    if (act.owner != actor.owner) //find a living target
+                    if (act.owner != actor.owner && act.hp > 0) //find a living target
                     {
                         if (target == null)
                             target = act;
@@ -90,7 +90,8 @@ namespace Tactics {
                             target = act;
                     }
                 }
-                calculateDistances(target.ix, target.iy);
+                if (target != null)
+                    calculateDistances(target.ix, target.iy);
             }
 
             actor.Clone();
@@ -138,7 +139,7 @@ namespace Tactics {
 
             for (x = 0; x < g.map.w; x++)
                 for (y = 0; y < g.map.h; y++) {
-                    dists[x, y] = g.map.w * g.map.h + g.distanceTo(x, y, ex, ey) * 2; //deadzone areas
+                    dists[x, y] = g.map.w * g.map.h + g.distanceTo(x, y, startx, starty) * 2; //deadzone areas
                 }
 
             while (stack.Count() > 0) {

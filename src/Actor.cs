@@ -175,16 +175,15 @@ namespace Tactics
             this.miss = false;
             this.crit = false;
 
-            // The counter is post-incremented before any reset. So the first unit created on a new
-            // turn still takes the old counter value, and the next one gets 0. For example,
-            // counter 5 on turn 0, then a unit on turn 3, gives "3:1:5"; the next unit gets
-            // "3:1:0".
-            uid = turn + ":" + player + ":" + unique++;
+            // The counter is reset before it is used, so the first unit created on a new turn
+            // gets 0. For example, counter 5 on turn 0, then a unit on turn 3, gives "3:1:0"; the
+            // next unit gets "3:1:1".
             if (turn > uniqueTurn)
             {
                 uniqueTurn = turn;
                 unique = 0;
             }
+            uid = turn + ":" + player + ":" + unique++;
             // Turn order groups units by owner in blocks of 100. For example, owner 2 gives 200 to
             // 298. Units placed at turn 0 get a random tie-break from 0 to 98 within their block;
             // units created later sit at the block's base.

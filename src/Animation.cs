@@ -927,7 +927,7 @@ namespace Tactics
 
                 foreach (Actor a in affectees)
                 {
-                    bump(a, head, 50);
+                    objects.Add(bump(a, head, 50));
                 }
             }
             else if (id == Attack.Type.HardenArmor)
@@ -1035,9 +1035,9 @@ namespace Tactics
                 pos.Add(new KeyFrame(220));
                 objects.Add(new ASprite(33, pos));
 
-                spawnAndMove(30, 35, 20, cx, cy, cz - 1, DF, DF, DF);
-                spawnAndMove(90, 35, 20, cx, cy, cz - 1, DF, DF, DF);
-                spawnAndMove(150, 35, 20, cx, cy, cz - 1, DF, DF, DF);
+                objects.Add(spawnAndMove(30, 35, 20, cx, cy, cz - 1, DF, DF, DF));
+                objects.Add(spawnAndMove(90, 95, 20, cx, cy, cz - 1, DF, DF, DF));
+                objects.Add(spawnAndMove(150, 155, 20, cx, cy, cz - 1, DF, DF, DF));
             }
             else if (id == Attack.Type.Curse)
             {
@@ -1701,7 +1701,7 @@ namespace Tactics
                 pos.Add(new KeyFrame(40, cx, cy, 35));
                 pos.Add(new KeyFrame(100, tx, ty, 35));
                 pos.Add(new KeyFrame(140, tx, ty, tz));
-                objects.Add(new ASprite(40, pos));
+                objects.Add(new ASprite(40, pos, seff, Color.White));
 
                 pos = new List<KeyFrame>();
                 // Four blast sprites spread 0.4 tiles along +x, +y, -x and -y over 20 frames while

@@ -124,7 +124,7 @@ namespace Tactics
         }
         public int modifyDamage(int damage, Actor caster, Actor target)
         {
-            return Attack.modifyDamage(damage, caster, target, false);
+            return Attack.modifyDamage(damage, caster, target, this.ai);
         }
 
         /// <summary>

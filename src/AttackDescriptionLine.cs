@@ -39,8 +39,7 @@ namespace Tactics
         public AttackDescriptionLine(String str)
         {
             int i = str.IndexOf(speed);
-            // A tag at index 0 gives i == 0 and is left in the text without an icon.
-            if (i > 0)
+            if (i >= 0)
             {
                 str = str.Replace(speed, space);
                 icon = Actor.iconBuffs[0];
@@ -49,63 +48,63 @@ namespace Tactics
                 offset = (int)g.font.MeasureString(str.Substring(0, i)).X;
             }
             i = str.IndexOf(defense);
-            if (i > 0)
+            if (i >= 0)
             {
                 str = str.Replace(defense, space);
                 icon = Actor.iconBuffs[1];
                 offset = (int)g.font.MeasureString(str.Substring(0, i)).X;
             }
             i = str.IndexOf(heal);
-            if (i > 0)
+            if (i >= 0)
             {
                 str = str.Replace(heal, space);
                 icon = Actor.iconBuffs[3];
                 offset = (int)g.font.MeasureString(str.Substring(0, i)).X;
             }
             i = str.IndexOf(atack);
-            if (i > 0)
+            if (i >= 0)
             {
                 str = str.Replace(atack, space);
                 icon = Actor.iconBuffs[2];
                 offset = (int)g.font.MeasureString(str.Substring(0, i)).X;
             }
             i = str.IndexOf(slow);
-            if (i > 0)
+            if (i >= 0)
             {
                 str = str.Replace(slow, space);
                 icon = Actor.iconStatus[0];
                 offset = (int)g.font.MeasureString(str.Substring(0, i)).X;
             }
             i = str.IndexOf(stun);
-            if (i > 0)
+            if (i >= 0)
             {
                 str = str.Replace(stun, space);
                 icon = Actor.iconStatus[1];
                 offset = (int)g.font.MeasureString(str.Substring(0, i)).X;
             }
             i = str.IndexOf(weak);
-            if (i > 0)
+            if (i >= 0)
             {
                 str = str.Replace(weak, space);
                 icon = Actor.iconStatus[2];
                 offset = (int)g.font.MeasureString(str.Substring(0, i)).X;
             }
             i = str.IndexOf(blind);
-            if (i > 0)
+            if (i >= 0)
             {
                 str = str.Replace(blind, space);
                 icon = Actor.iconStatus[3];
                 offset = (int)g.font.MeasureString(str.Substring(0, i)).X;
             }
             i = str.IndexOf(stuck);
-            if (i > 0)
+            if (i >= 0)
             {
                 str = str.Replace(stuck, space);
                 icon = Actor.iconStatus[4];
                 offset = (int)g.font.MeasureString(str.Substring(0, i)).X;
             }
             i = str.IndexOf(poison);
-            if (i > 0)
+            if (i >= 0)
             {
                 str = str.Replace(poison, space);
                 icon = Actor.iconStatus[5];

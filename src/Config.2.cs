@@ -174,7 +174,10 @@ namespace Tactics
                 // raising an error.
                 name = TitleContainer.OpenStream(_configFile + ".ini");
                 sr = new StreamReader(name);
-                Load(sr);
+                using (sr)
+                {
+                    Load(sr);
+                }
             }
             catch (Exception)
             {

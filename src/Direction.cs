@@ -129,9 +129,7 @@ namespace Tactics
 
         public override int GetHashCode()
         {
-            // Equal directions can still give different hash codes, so using them as dictionary or
-            // set keys will not match reliably.
-            return base.GetHashCode();
+            return (int)dir;
         }
 
 

@@ -289,6 +289,7 @@ namespace Tactics
                 // Rebuild the render target after a device reset or if it was disposed.
                 if (recreateRender || g.render.IsDisposed)
                 {
+                    g.render.Dispose();
                     g.render = new RenderTarget2D(GraphicsDevice, g.bufferW, g.bufferH, false, GraphicsDevice.DisplayMode.Format, DepthFormat.Depth24Stencil8);
                     recreateRender = false;
                 }
@@ -319,6 +320,15 @@ namespace Tactics
             catch (Exception e)
             {
                 g.LogError("Otherwise Fatal error caught during drawing: " + e.Message + "@" + e.StackTrace, true);
+                // Closes a batch left open by the failed draw, so the next frame can begin one.
+                try
+                {
+                    g.spriteBatch.End();
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                GraphicsDevice.SetRenderTarget(null);
             }
         }
     }

@@ -203,7 +203,7 @@ namespace Tactics
         }
 
         /// <summary>
-        /// Equality is by x and y, but GetHashCode is not overridden to match.
+        /// Equality is by x and y, and GetHashCode matches it.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -218,7 +218,7 @@ namespace Tactics
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return x * 3 + y;
         }
     }
 }

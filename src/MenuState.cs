@@ -154,8 +154,7 @@ namespace Tactics
         }
 
         /// <summary>
-        /// This runs off the game thread. If it throws, deviceLoaded stays false and the intro
-        /// never leaves the splash.
+        /// This runs off the game thread. If it throws, the game goes on with no storage device.
         /// </summary>
         private void StorageDeviceSelected(IAsyncResult result)
         {
@@ -167,6 +166,7 @@ namespace Tactics
             }
             catch (Exception e){
                 g.LogError("Error in helper thread storage device selector thingy: "+e.Message + "@" + e.Source);
+                deviceLoaded = true;
             }
         }
 

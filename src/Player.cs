@@ -98,7 +98,7 @@ namespace Tactics
                     // callback.
                     players[player - 1].storagePending = true;
                     players[player - 1].mustStayLoggedIn = true;
-                    if (loggedIn(1))
+                    if (loggedIn(player))
                     {
                         StorageDevice.BeginShowSelector(players[player - 1].handle, players[player - 1].storageSelected, null);
                     }
@@ -111,6 +111,7 @@ namespace Tactics
                 }
                 catch (Exception)
                 {
+                    players[player - 1].storagePending = false;
                 }
             }
             return false;
@@ -274,6 +275,7 @@ namespace Tactics
             catch (Exception ex)
             {
                 g.LogError("Error in helper thread storage selector thingy: " + ex.Message + "@" + ex.Source, false);
+                storagePending = false;
             }
         }
         public bool savable()

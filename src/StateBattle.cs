@@ -855,7 +855,7 @@ namespace Tactics
 					 {
 						  return;
 					 }
-					 if (this.lState != this.state)
+					 if (this.lState != this.state || this.mnuActions == null)
 					 {
 						  this.mnuActions = this.MakeAttackMenu(this.selActor);
 
@@ -1224,7 +1224,7 @@ namespace Tactics
 					 {
 						  // In the battle with id 1, the unit with id 70 only shows "Do Nothing"
 						  // and passes.
-						  if (g.currEncounter.battles[0].id == 1)
+						  if (g.currEncounter.battles[g.currBattle].id == 1)
 						  {
 								if (selActor.id == 70)
 								{

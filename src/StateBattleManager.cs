@@ -26,10 +26,13 @@ namespace Tactics
 
         public override void Update()
         {
+            // Past the last battle there is nothing left to push.
+            if (enc.battles.Count <= battle)
+            {
+                return;
+            }
             List<int[]> bargs = new List<int[]>();
             bargs.Add(selected);
-            // The arguments are indexed before the bounds check below, so running past the last
-            // battle throws here.
             bargs.Add(enc.battles[battle].enemies);
             bool[] bools;
 

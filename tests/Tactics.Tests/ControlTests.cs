@@ -45,6 +45,19 @@ namespace Tactics.Tests
             public override void Draw() { box.Draw(); }
         }
 
+        /// <summary>
+        /// A screen whose first Draw fails, which counts the Draws that follow.
+        /// </summary>
+        class FailsOnce : State
+        {
+            public int draws;
+            public override void Draw()
+            {
+                if (draws++ == 0)
+                    throw new InvalidOperationException("the first draw fails");
+            }
+        }
+
         public ControlTests(GameHost host)
         {
             this.host = host;
@@ -114,6 +127,15 @@ namespace Tactics.Tests
             host.Key("y");
             Assert.True(yes.exit);
             Assert.False(host.Exited);
+        }
+
+        [Fact]
+        public void AFailedDrawLeavesTheNextFramesDrawing()
+        {
+            FailsOnce screen = new FailsOnce();
+            Push(screen);
+            host.Frames(5);
+            Assert.True(host.Do(() => screen.draws) > 2);
         }
 
         [Fact]

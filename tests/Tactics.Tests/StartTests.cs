@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Tactics.Tests
@@ -33,6 +35,21 @@ namespace Tactics.Tests
                 s => Assert.True(s.Duration >= System.TimeSpan.FromMinutes(10), s.Name + " is " + s.Duration));
             Assert.NotNull(ASound.soundbank[34]);
             Assert.NotNull(g.encounters[1]);
+        }
+
+        /// <summary>
+        /// A storage selector that fails still lets the splash go on to the title, with no device.
+        /// </summary>
+        [Fact]
+        public void AFailedStorageSelectorStillEndsTheSplash()
+        {
+            AtTitle(host);
+            MenuState menu = host.Do(() => (MenuState)g.stateStack.Last());
+            FieldInfo loaded = typeof(MenuState).GetField("deviceLoaded", BindingFlags.NonPublic | BindingFlags.Instance);
+            loaded.SetValue(menu, false);
+            typeof(MenuState).GetMethod("StorageDeviceSelected", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(menu, new object[] { Task.CompletedTask });
+            Assert.True((bool)loaded.GetValue(menu));
         }
 
         [Fact]
