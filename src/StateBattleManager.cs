@@ -44,13 +44,10 @@ namespace Tactics
             }
             else { bools = new bool[] { false, true }; }
 
-            if (enc.battles.Count > battle)
-            {
-                g.stateStack.Insert(0, new StateBattle(bargs, false, bools));
-                // stateStack[0] is the battle just pushed, so any pre-battle dialog is tied to it.
-                StateDialog.DoBeforeBattle(g.currEncounter.id, g.stateStack[0]);
-                battle++;
-            }
+            g.stateStack.Insert(0, new StateBattle(bargs, false, bools));
+            // stateStack[0] is the battle just pushed, so any pre-battle dialog is tied to it.
+            StateDialog.DoBeforeBattle(g.currEncounter.id, g.stateStack[0]);
+            battle++;
         }
     }
 }
