@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -53,6 +54,14 @@ namespace Tactics.Tests
         }
 
         public bool Exited { get { return !thread.IsAlive; } }
+
+        /// <summary>
+        /// A private field of the game's own classes, for what no player can reach.
+        /// </summary>
+        internal static FieldInfo Field(Type type, string name)
+        {
+            return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+        }
 
         /// <summary>
         /// Runs an action inside the game's next frame and returns its result.

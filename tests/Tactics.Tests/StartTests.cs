@@ -45,7 +45,7 @@ namespace Tactics.Tests
         {
             AtTitle(host);
             MenuState menu = host.Do(() => (MenuState)g.stateStack.Last());
-            FieldInfo loaded = typeof(MenuState).GetField("deviceLoaded", BindingFlags.NonPublic | BindingFlags.Instance);
+            FieldInfo loaded = GameHost.Field(typeof(MenuState), "deviceLoaded");
             loaded.SetValue(menu, false);
             typeof(MenuState).GetMethod("StorageDeviceSelected", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(menu, new object[] { Task.CompletedTask });
