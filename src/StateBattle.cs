@@ -17,7 +17,7 @@ namespace Tactics
 	 class StateBattle : State
 	 {
 		  /// <summary>
-		  /// AP that Guard costs. It is checked both by the menu colouring and by evGaurd.
+		  /// AP that Guard costs. It is checked both by the menu colouring and by evGuard.
 		  /// </summary>
 		  public static int BLOCK_COST = 2;
 		  /// <summary>
@@ -324,7 +324,7 @@ namespace Tactics
 				{
 					 try
 					 {
-						  MediaPlayer.Volume = 0.7f * g.config.GetNum("music_volume");
+						  MediaPlayer.Volume = 0.7f * g.config.GetNum(Config.MUSIC_VOLUME);
 					 }
 					 catch
 					 {
@@ -347,7 +347,7 @@ namespace Tactics
 		  {
 				g.PlayMusic(g.musicMap, true, 0.4f);
 				// Pops the message box and this battle, returning to the screen below.
-				g.statePop(2); // pop self and parent
+				g.statePop(2);
 		  }
 		  private void cbCancel() { }
 		  private void evSlower()
@@ -425,7 +425,7 @@ namespace Tactics
 				Meditate.AddKeyHandler(Keys.D2);
 				mnu.Add(Meditate);
 				CMenuItem Guard = new CMenuItem("Guard");
-				Guard.Clicked += new MenuItemClickedHandler(this.evGaurd);
+				Guard.Clicked += new MenuItemClickedHandler(this.evGuard);
 				Guard.AddKeyHandler(Keys.NumPad3);
 				Guard.AddKeyHandler(Keys.D3);
 
@@ -511,7 +511,7 @@ namespace Tactics
 		  /// Guard costs BLOCK_COST AP and sets the Defense buff with buffLeft 0. The turn ends
 		  /// only if no AP remains.
 		  /// </summary>
-		  private void evGaurd()
+		  private void evGuard()
 		  {
 				if (selActor.ap < StateBattle.BLOCK_COST)
 				{
@@ -628,7 +628,7 @@ namespace Tactics
 				centerX = g.map.w / 2;
 				centerY = g.map.h / 2;
 				aiMoveLast = false;
-				musicTrack = g.rand.Next(8);
+				musicTrack = g.rand.Next(g.musicBattle.Length);
 
 				g.PlayMusic(g.musicBattle[musicTrack], true, 0.7f);
 				RBCount = 5000;
@@ -647,8 +647,7 @@ namespace Tactics
 					 // Makes the fields set on the new AI visible to the worker thread before it
 					 // starts.
 					 Thread.MemoryBarrier();
-					 ThreadStart taskAI = new ThreadStart(ai.CreatePlan);
-					 threadAI = new Thread(taskAI);
+					 threadAI = new Thread(new ThreadStart(ai.CreatePlan));
 					 threadAI.Start();
 				}
 		  }
@@ -676,11 +675,11 @@ namespace Tactics
 				int screenPosY = g.mouse.y;
 				// The camera's vertical lift is the centre tile's height at 16 px per level plus
 				// the current Z scroll.
-				int XAdj = g.map.height(centerX, centerY) * 16 + (int)cameraOffZ;
+				int cameraLift = g.map.height(centerX, centerY) * 16 + (int)cameraOffZ;
 				bool result = false;
 
 				int cameraX = g.isoX(centerX + cameraOffX, centerY + cameraOffY, 0) + screenoffX;
-				int cameraY = g.isoY(centerX + cameraOffX, centerY + cameraOffY, 0) - XAdj + screenoffY;
+				int cameraY = g.isoY(centerX + cameraOffX, centerY + cameraOffY, 0) - cameraLift + screenoffY;
 
 				screenPosX -= (g.bufferW / 2) - cameraX;
 				screenPosY -= ((g.bufferH / 2) - cameraY) + 32;
@@ -696,25 +695,25 @@ namespace Tactics
 					 for (int behind = 0; behind < 2; behind++)
 					 {
 
-						  int index = i;
-						  int index2 = yAdj - behind;
+						  int tileX = i;
+						  int tileY = yAdj - behind;
 
 						  // Height level that this tile would need in order to sit under the
 						  // cursor, at 16 px per level.
-						  int height = -(screenPosY - 16 * index - 16 * index2) / 16 + 1;
+						  int height = -(screenPosY - 16 * tileX - 16 * tileY) / 16 + 1;
 
-						  if (index >= 0 && index < g.map.w && index2 >= 0 && index2 < g.map.h && g.map.targetable(index, index2))
+						  if (tileX >= 0 && tileX < g.map.w && tileY >= 0 && tileY < g.map.h && g.map.targetable(tileX, tileY))
 						  {
-								if (restrict != null && !restrict[index, index2])
+								if (restrict != null && !restrict[tileX, tileY])
 								{
 									 continue;
 								}
 
-								int mapHeight = g.map.height(index, index2);
+								int mapHeight = g.map.height(tileX, tileY);
 								if (mapHeight == height)
 								{
-									 int rx = g.isoX(index, index2, height);
-									 int ry = g.isoY(index, index2, height) + 16;
+									 int rx = g.isoX(tileX, tileY, height);
+									 int ry = g.isoY(tileX, tileY, height) + 16;
 									 // Both half-plane tests together keep the point inside the
 									 // lower diamond of the tile top.
 									 if (screenPosY - ry > -(screenPosX - rx) / 2 - 16)
@@ -732,10 +731,10 @@ namespace Tactics
 								}
 								// Standing actors extend the hit area 2 levels up, in a 48 px wide
 								// band, so they can be clicked on their sprite.
-								if (!result && g.gs.getActorID(index, index2) >= 0)
+								if (!result && g.gs.getActorID(tileX, tileY) >= 0)
 								{
-									 int rx = g.isoX(index, index2, height);
-									 int ry = g.isoY(index, index2, height) + 16;
+									 int rx = g.isoX(tileX, tileY, height);
+									 int ry = g.isoY(tileX, tileY, height) + 16;
 									 if (screenPosX - rx < 24 && screenPosX - rx > -24)
 									 {
 										  if (mapHeight + 2 == height)
@@ -753,8 +752,8 @@ namespace Tactics
 								}
 								if (result)
 								{
-									 x = index;
-									 y = index2;
+									 x = tileX;
+									 y = tileY;
 									 return true;
 								}
 						  }
@@ -1853,19 +1852,19 @@ namespace Tactics
 						  // victory; none of owner 1's means defeat.
 						  g.gs.actors.Remove(selActor);
 						  selActor = null;
-						  bool a1 = false;
-						  bool a2 = false;
+						  bool playerUnitsLeft = false;
+						  bool enemyUnitsLeft = false;
 						  foreach (Actor act in g.gs.actors)
 						  {
-								a1 = a1 || (act.owner == 1);
-								a2 = a2 || (act.owner != 1);
+								playerUnitsLeft = playerUnitsLeft || (act.owner == 1);
+								enemyUnitsLeft = enemyUnitsLeft || (act.owner != 1);
 						  }
-						  if (!a2)
+						  if (!enemyUnitsLeft)
 						  {
 								g.stateStack.Insert(0, new StateVictory());
 								StateDialog.DoAfterBattle(g.currEncounter.id, this );
 						  }
-						  else if (!a1)
+						  else if (!playerUnitsLeft)
 						  {
 								g.stateStack.Insert(0, new StateDefeat());
 						  }
@@ -2055,24 +2054,24 @@ namespace Tactics
 		  /// </summary>
 		  private void DrawCosts(string ap, string mp)
 		  {
-				Vector2 bl = new Vector2(mnuActions.x - 10, g.bufferH - 8);
+				Vector2 bottomRight = new Vector2(mnuActions.x - 10, g.bufferH - 8);
 				if (mp.Length > 0)
 				{
-					 Vector2 mpLoc = bl - g.fontLarger.MeasureString(mp) + new Vector2(0, 4);
-					 Vector2 mpLocLbl = new Vector2(mpLoc.X - 2, bl.Y) - g.font.MeasureString("MP");
+					 Vector2 mpLoc = bottomRight - g.fontLarger.MeasureString(mp) + new Vector2(0, 4);
+					 Vector2 mpLocLbl = new Vector2(mpLoc.X - 2, bottomRight.Y) - g.font.MeasureString("MP");
 					 g.spriteBatch.DrawString(g.fontLarger, mp, mpLoc, Color.White);
 					 g.spriteBatch.DrawString(g.font, "MP", mpLocLbl, Color.White);
-					 bl.Y = mpLoc.Y + 2;
+					 bottomRight.Y = mpLoc.Y + 2;
 				}
 				if (ap.Length > 0)
 				{
-					 Vector2 apLoc = bl - g.fontLarger.MeasureString(ap) + new Vector2(0, 4);
-					 Vector2 apLocLbl = new Vector2(apLoc.X - 2, bl.Y) - g.font.MeasureString("AP");
+					 Vector2 apLoc = bottomRight - g.fontLarger.MeasureString(ap) + new Vector2(0, 4);
+					 Vector2 apLocLbl = new Vector2(apLoc.X - 2, bottomRight.Y) - g.font.MeasureString("AP");
 					 g.spriteBatch.DrawString(g.fontLarger, ap, apLoc, Color.White);
 					 g.spriteBatch.DrawString(g.font, "AP", apLocLbl, Color.White);
-					 bl.Y = apLoc.Y + 2;
+					 bottomRight.Y = apLoc.Y + 2;
 				}
-				Vector2 lblLoc = bl - g.bold.MeasureString("Cost");
+				Vector2 lblLoc = bottomRight - g.bold.MeasureString("Cost");
 				g.spriteBatch.DrawString(g.bold, "Cost", lblLoc, Color.White);
 		  }
 
@@ -2090,7 +2089,7 @@ namespace Tactics
 					 return;
 				}
 				int l = g.safe.left - 4;
-				int t = g.safe.top - 2; ;
+				int t = g.safe.top - 2;
 
 				Rectangle sprite = new Rectangle(16, 4, 33, 40);
 
@@ -2142,8 +2141,7 @@ namespace Tactics
 					 loc = new Vector2(l + 114, t + 10);
 					 if (selActor.buff != Buff.None)
 					 {
-						  g.
-						  spriteBatch.Draw(selActor.txBuff, loc, Color.White);
+						  g.spriteBatch.Draw(selActor.txBuff, loc, Color.White);
 					 }
 					 loc.Y += 20;
 					 if (selActor.status != StatusEffect.None)
@@ -2220,8 +2218,7 @@ namespace Tactics
 					 loc = new Vector2(l - 19, t + 10);
 					 if (act.buff != Buff.None)
 					 {
-						  g.
-						  spriteBatch.Draw(act.txBuff, loc, Color.White);
+						  g.spriteBatch.Draw(act.txBuff, loc, Color.White);
 					 }
 					 loc.Y += 20;
 					 if (act.status != StatusEffect.None)
@@ -2328,7 +2325,7 @@ namespace Tactics
 		  {
 				int x, y, width;
 				int showDelay = 40;
-				Color tRight = Color.Black;
+				Color hiliteColor = Color.Black;
 
 				x = g.isoX(selActor.ix - centerX, selActor.iy - centerY, 0) + g.bufferW / 2;
 				y = g.isoY(selActor.ix - centerX, selActor.iy - centerY, g.map.height(selActor.ix, selActor.iy)) + g.bufferH / 2 + (int)offz - 32;
@@ -2342,14 +2339,14 @@ namespace Tactics
 				{
 					 position.Y = y + (timer1 - showDelay)/2;
 					 color = g.makeColor(color, 1 - (timer1 - showDelay) / 30f);
-					 tRight = g.makeColor(tRight, 1 - (timer1 - showDelay) / 30f);
+					 hiliteColor = g.makeColor(hiliteColor, 1 - (timer1 - showDelay) / 30f);
 				}
 				else
 				{
 					 position.Y = y;
 				}
 				g.spriteBatch.DrawString(g.fontLarger, affects[0], position, color);
-				g.spriteBatch.DrawString(g.largerHilite, affects[0], position, tRight);
+				g.spriteBatch.DrawString(g.largerHilite, affects[0], position, hiliteColor);
 		  }
 
 		  private void DrawButtons(string a, string b, string x, string y)
@@ -2446,10 +2443,10 @@ namespace Tactics
 		  private void DrawTitle(string text, Color color)
 		  {
 				int time = 30 - (this.timer1 % 30);
-				int xModifiedByAnimation = (int)g.fontBigNums.MeasureString(text).X;
-				int centerPointX = g.bufferW / 2 - xModifiedByAnimation / 2;
+				int textWidth = (int)g.fontBigNums.MeasureString(text).X;
+				int centerPointX = g.bufferW / 2 - textWidth / 2;
 				int centerPointY = g.bufferH / 2 - 30;
-				Rectangle r = new Rectangle(0, 0, xModifiedByAnimation, 2);
+				Rectangle r = new Rectangle(0, 0, textWidth, 2);
 
 				if(timer1 < 30)
 				{
@@ -2457,7 +2454,7 @@ namespace Tactics
 					loc.X = centerPointX - (g.bufferW - centerPointX) * time / 30;
 					g.spriteBatch.DrawString(g.fontBigNums, text, loc, color);
 					g.spriteBatch.DrawString(g.fontBigHighlight, text, loc, Color.Black);
-					r.X = (centerPointX + xModifiedByAnimation) * time / 30 + centerPointX;
+					r.X = (centerPointX + textWidth) * time / 30 + centerPointX;
 					r.Y = centerPointY + 5;
 					g.spriteBatch.Draw(pixel, r, color);
 					r.Y = centerPointY + 50;
@@ -2469,7 +2466,7 @@ namespace Tactics
 					loc.X = g.bufferW - (g.bufferW - centerPointX) * time / 30;
 					g.spriteBatch.DrawString(g.fontBigNums, text, loc, color);
 					g.spriteBatch.DrawString(g.fontBigHighlight, text, loc, Color.Black);
-					r.X = (centerPointX + xModifiedByAnimation) * time / 30 - xModifiedByAnimation;
+					r.X = (centerPointX + textWidth) * time / 30 - textWidth;
 					r.Y = centerPointY + 5;
 					g.spriteBatch.Draw(pixel, r, color);
 					r.Y = centerPointY + 50;
@@ -2495,10 +2492,10 @@ namespace Tactics
 		  private void DrawStaticTitle(string text, Color color)
 		  {
 				int time = 30 - (this.timer1 % 30);
-				int xModifiedByAnimation = (int)g.fontBigNums.MeasureString(text).X;
-				int centerPointX = g.bufferW / 2 - xModifiedByAnimation / 2;
+				int textWidth = (int)g.fontBigNums.MeasureString(text).X;
+				int centerPointX = g.bufferW / 2 - textWidth / 2;
 				int centerPointY = g.bufferH / 2 - 30;
-				Rectangle r = new Rectangle(0, 0, xModifiedByAnimation, 2);
+				Rectangle r = new Rectangle(0, 0, textWidth, 2);
 
 				if (timer1 > 60)
 				{
@@ -2506,7 +2503,7 @@ namespace Tactics
 					 loc.X = g.bufferW - (g.bufferW - centerPointX) * time / 30;
 					 g.spriteBatch.DrawString(g.fontBigNums, text, loc, color);
 					 g.spriteBatch.DrawString(g.fontBigHighlight, text, loc, Color.Black);
-					 r.X = (centerPointX + xModifiedByAnimation) * time / 30 - xModifiedByAnimation;
+					 r.X = (centerPointX + textWidth) * time / 30 - textWidth;
 					 r.Y = centerPointY + 5;
 					 g.spriteBatch.Draw(pixel, r, color);
 					 r.Y = centerPointY + 50;
