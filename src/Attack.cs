@@ -104,15 +104,15 @@ namespace Tactics
         {
             if (caster.buff == Buff.Attack)
             {
-                damage = (int)(5.0 * (double)damage / 4);
+                damage = (int)(5.0 * damage / 4);
             }
             if (caster.status == StatusEffect.Weakened)
             {
-                damage = (int)(4.0 * (double)damage / 10);
+                damage = (int)(4.0 * damage / 10);
             }
             if (target.buff == Buff.Defense)
             {
-                damage = (int)(6.0 * (double)damage / 10);
+                damage = (int)(6.0 * damage / 10);
             }
             // Blinded halves damage only when ai is true. In real casts, blindness is handled as
             // the one-in-three miss in cast instead.
@@ -159,8 +159,8 @@ namespace Tactics
         public void cast(ref GameState gs)
         {
             int tx = 0, ty = 0;
-            int lastHP; // used for Draining Touch
-            Direction dir = new Direction((int)this.tx - (int)this.caster.ix, (int)this.ty - (int)this.caster.iy);
+            int drainedHP; // used for Draining Touch
+            Direction dir = new Direction(this.tx - this.caster.ix, this.ty - this.caster.iy);
 
             // Only real casts can miss. A blinded caster misses 1 time in 3, and then nothing else
             // in the ability happens.
@@ -176,7 +176,7 @@ namespace Tactics
             {
                 // Charge moves up to range 5 and hits only the actor directly past the stopping
                 // tile. During AI planning, the caster's position is also moved to that tile.
-                moveAt((int)this.caster.ix, (int)this.caster.iy, dir, 5, gs, out tx, out ty);
+                moveAt(this.caster.ix, this.caster.iy, dir, 5, gs, out tx, out ty);
                 if (this.ai) { this.caster.x = tx; this.caster.y = ty; }
                 target = gs.getActor((tx + dir.X()), (ty + dir.Y()));
                 if (target != null)
@@ -484,10 +484,10 @@ namespace Tactics
                     {
                         // The caster gains at most what the target actually had. For example, a
                         // target at 9 HP loses 15 but gives the caster only 9.
-                        lastHP = Math.Min(act.hp, 15);
+                        drainedHP = Math.Min(act.hp, 15);
 
                         act.adjHP(-15);
-                        this.caster.adjHP(lastHP);
+                        this.caster.adjHP(drainedHP);
                     }
                     else if (this.id == Attack.Type.Age)      // Knight: Age
                     {
@@ -1219,10 +1219,6 @@ namespace Tactics
                 case Attack.Type.Chorus: return true;
                 case Attack.Type.CleansingSong: return true;
                 case Attack.Type.Explosion: return true;
-                // Actor owner must equal player when not is true, and must differ from player when
-                // not is false. enemies therefore keeps actors not owned by the active player,
-                // friendlies keeps actors owned by the active player, and characters keeps every
-                // actor whose owner is not 0.
                 case Attack.Type.Whirl: return true;
                 case Attack.Type.Bash: return false;
             }
@@ -1234,7 +1230,7 @@ namespace Tactics
         {
             // dir is caster minus target, so it points back toward the caster. Directional shapes
             // use -dir to extend past the target.
-            Direction dir; dir = new Direction(x - tx, y - ty);
+            Direction dir = new Direction(x - tx, y - ty);
             switch (id)
             {
                 case Attack.Type.FlashPowder: return radius(3, 0, x, y);
@@ -1772,8 +1768,7 @@ namespace Tactics
             int i = 0;
             for (; i < g.map.w; i++)
             {
-                int j = 0;
-                for (; j < g.map.h; j++)
+                for (int j = 0; j < g.map.h; j++)
                 {
                     target[i, j] = false;
                 }
@@ -1834,11 +1829,9 @@ namespace Tactics
         {
             bool[,] arr = new bool[g.map.w, g.map.h];
             int[,] trav = new int[g.map.w, g.map.h];
-            int i = 0, j;
-            for (; i < g.map.w; i++)
+            for (int i = 0; i < g.map.w; i++)
             {
-                j = 0;
-                for (; j < g.map.h; j++)
+                for (int j = 0; j < g.map.h; j++)
                 {
                     trav[i, j] = 0; // Set all values to 0 before recursion sets all the positive values
                 }
@@ -1848,11 +1841,9 @@ namespace Tactics
             // lowers the value by one. A tile more than range steps away would reach 0 and stop.
             // Any value above 0 means the tile is reachable.
             Attack.walkableRec(range + 1, ref trav, x, y, gs);
-            i = 0;
-            for (; i < g.map.w; i++)
+            for (int i = 0; i < g.map.w; i++)
             {
-                j = 0;
-                for (; j < g.map.h; j++)
+                for (int j = 0; j < g.map.h; j++)
                 {
                     // The first test checks the origin (x, y), not (i, j). Occupied tiles,
                     // including the one the walker stands on, are always excluded.
@@ -1862,7 +1853,11 @@ namespace Tactics
             return arr;
         }
 
-        private static bool[,] characterHelper(bool[,] arr, GameState gs, int player, bool not)
+        // Actor owner must equal player when sameOwner is true, and must differ from player when
+        // sameOwner is false. enemies therefore keeps actors not owned by the active player,
+        // friendlies keeps actors owned by the active player, and characters keeps every
+        // actor whose owner is not 0.
+        private static bool[,] characterHelper(bool[,] arr, GameState gs, int player, bool sameOwner)
         {
             bool[,] targetClear = new bool[g.map.w, g.map.h];
             for (int i = 0; i < g.map.w; i++)
@@ -1875,9 +1870,9 @@ namespace Tactics
 
             foreach (Actor c in gs.actors)
             {
-                // xor(a, !not) is the owner test described above. Only tiles that are already true
+                // xor(a, !sameOwner) is the owner test described above. Only tiles that are already true
                 // in arr and hold a matching actor survive.
-                if (arr[(int)c.x, (int)c.y] && Attack.xor(player == c.owner, !not))
+                if (arr[(int)c.x, (int)c.y] && Attack.xor(player == c.owner, !sameOwner))
                     Attack.apply(ref targetClear, (int)c.x, (int)c.y, true);
             }
 

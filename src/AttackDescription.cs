@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-using Point = Microsoft.Xna.Framework.Point;
 
 namespace Tactics
 {

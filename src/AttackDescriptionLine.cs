@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Point = Microsoft.Xna.Framework.Point;
 
 
 namespace Tactics
@@ -15,7 +14,7 @@ namespace Tactics
         private Texture2D icon;
         private int offset;
 
-        private static string atack = "#attack";
+        private static string attack = "#attack";
         private static string blind = "#blind";
         private static string defense = "#defense";
         private static string heal = "#heal";
@@ -61,10 +60,10 @@ namespace Tactics
                 icon = Actor.iconBuffs[3];
                 offset = (int)g.font.MeasureString(str.Substring(0, i)).X;
             }
-            i = str.IndexOf(atack);
+            i = str.IndexOf(attack);
             if (i >= 0)
             {
-                str = str.Replace(atack, space);
+                str = str.Replace(attack, space);
                 icon = Actor.iconBuffs[2];
                 offset = (int)g.font.MeasureString(str.Substring(0, i)).X;
             }
