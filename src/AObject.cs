@@ -1,4 +1,4 @@
- #region Using Statements
+#region Using Statements
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,7 +26,7 @@ namespace Tactics {
         /// end (Animation.DF) holds begin. The start check comes before the division, so stop equal
         /// to start never divides by zero.
         /// </summary>
-        public float progress(float begin, float end, int start, int stop, int now) { //get a progress between these two x coordinates, given time t, when t's ranged between m and n
+        public float progress(float begin, float end, int start, int stop, int now) {
             if (now <= start || end == Animation.DF)
                 return begin;
             if (now >= stop)
@@ -35,7 +35,7 @@ namespace Tactics {
             return ((now - start) * (end - begin) / (stop - start)) + begin; //linear equation
         }
 
-        public virtual void draw(float camerax, float centery, float centerz, int now) { }
+        public virtual void draw(float camerax, float cameray, float cameraz, int now) { }
 
         //connect the keyframes
         protected void cleanFrames(ref List<KeyFrame> frames) {
@@ -180,7 +180,7 @@ namespace Tactics {
 
             float x, y, z, r;
             Color animColor;
-            Rectangle src = new Rectangle();
+            Rectangle dest = new Rectangle();
 
             x = progress(frames[0].x, frames[1].x, frames[0].time, frames[1].time, now);
             y = progress(frames[0].y, frames[1].y, frames[0].time, frames[1].time, now);
@@ -202,22 +202,22 @@ namespace Tactics {
             // Width and height are interpolated sizes of the destination rectangle, so they scale
             // the image rather than crop it.
             if (frames[0].w < 0) //if width is unset
-                src.Width = images[id].Width; //draw full width
+                dest.Width = images[id].Width; //draw full width
             else
-                src.Width = (int)progress(frames[0].w, frames[1].w, frames[0].time, frames[1].time, now);
+                dest.Width = (int)progress(frames[0].w, frames[1].w, frames[0].time, frames[1].time, now);
             if (frames[0].h < 0)
-                src.Height = images[id].Height;
+                dest.Height = images[id].Height;
             else
-                src.Height = (int)progress(frames[0].h, frames[1].h, frames[0].time, frames[1].time, now);
+                dest.Height = (int)progress(frames[0].h, frames[1].h, frames[0].time, frames[1].time, now);
 
-            src.X = (int)drawx;
-            src.Y = (int)drawy;
+            dest.X = (int)drawx;
+            dest.Y = (int)drawy;
 
             r = progress(frames[0].r, frames[1].r, frames[0].time, frames[1].time, now);
 
             // r is stored in degrees and converted to radians here. Rotation is about the image
-            // centre, which also makes src.X/Y the centre point on screen.
-            g.spriteBatch.Draw(images[id], src, null, animColor, 
+            // centre, which also makes dest.X/Y the centre point on screen.
+            g.spriteBatch.Draw(images[id], dest, null, animColor, 
                 (float)(r * Math.PI / 180.0), new Vector2(images[id].Width / 2, images[id].Height / 2), effect, 0f);
             
             //for the next frame
@@ -264,33 +264,33 @@ namespace Tactics {
 
             float x, y, r;
             Color animColor;
-            Rectangle src = new Rectangle();
+            Rectangle dest = new Rectangle();
 
             x = progress(frames[0].x, frames[1].x, frames[0].time, frames[1].time, now);
             y = progress(frames[0].y, frames[1].y, frames[0].time, frames[1].time, now);
 
             // Unlike ASprite, an unset alpha gives plain white here and ignores the filter colour.
             if (frames[0].alpha < 0)
-                animColor = new Color(255, 255, 255);
+                animColor = Color.White;
             else
                 animColor = g.makeColor( filter, (byte)MathHelper.Clamp( //alpha
                     progress(frames[0].alpha, frames[1].alpha, frames[0].time, frames[1].time, now), 0, 255));
 
             if (frames[0].w < 0) //if width is unset
-                src.Width = ASprite.images[id].Width; //draw full width
+                dest.Width = ASprite.images[id].Width; //draw full width
             else
-                src.Width = (int)progress(frames[0].w, frames[1].w, frames[0].time, frames[1].time, now);
+                dest.Width = (int)progress(frames[0].w, frames[1].w, frames[0].time, frames[1].time, now);
             if (frames[0].h < 0)
-                src.Height = ASprite.images[id].Height;
+                dest.Height = ASprite.images[id].Height;
             else
-                src.Height = (int)progress(frames[0].h, frames[1].h, frames[0].time, frames[1].time, now);
+                dest.Height = (int)progress(frames[0].h, frames[1].h, frames[0].time, frames[1].time, now);
 
-            src.X = (int)x;
-            src.Y = (int)y;
+            dest.X = (int)x;
+            dest.Y = (int)y;
 
             r = progress(frames[0].r, frames[1].r, frames[0].time, frames[1].time, now);
 
-            g.spriteBatch.Draw(ASprite.images[id], src, null, animColor,
+            g.spriteBatch.Draw(ASprite.images[id], dest, null, animColor,
                 (float)(r * Math.PI / 180.0), new Vector2(ASprite.images[id].Width / 2, ASprite.images[id].Height / 2), effect, 0f);
 
             //for the next frame

@@ -44,8 +44,6 @@ namespace Tactics
         /// </summary>
         public Animation(Attack.Type id, int screenx, int screeny, ref Actor caster, int tx, int ty, List<Actor> targets)
         {
- 
-
             // The animation camera is pointed at the given screen tile before any part is built.
             // Its z is the tile height scaled by 16.
             g.animCameraX = screenx;
@@ -66,13 +64,13 @@ namespace Tactics
             int buffer;
             // Caster and target depths sit one unit below their tile height. Most effects then
             // subtract further from this base to lift sprites above the ground.
-            float cz = maph((int)cx, (int)cy) - 1;
+            float cz = maph(ix, iy) - 1;
             float tz = maph(tx, ty) - 1;
 
             objects = new List<AObject>();
-            // tact is the actor standing on the target tile, or null when the tile is empty.
+            // targetActor is the actor standing on the target tile, or null when the tile is empty.
             // Branches that only decorate a hit check it before adding per-target parts.
-            Actor tact = g.gs.getActor(tx, ty);
+            Actor targetActor = g.gs.getActor(tx, ty);
             // The ability's area is evaluated from the caster's integer tile, and every actor
             // inside it is collected. Only area abilities such as Skewer, SwingHammer and
             // HealMinions walk this list.
@@ -97,10 +95,10 @@ namespace Tactics
                 pos.Add(new KeyFrame(60, tx - 0.1f, ty - 0.3f, DF, DF, DF, 64, 0));
                 objects.Add(new ASprite(3, pos, SpriteEffects.FlipHorizontally, Color.White));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     // The knock-back starts at frame 60, when the second slash sprite ends.
-                    objects.Add(bump(tact, head, 60));
+                    objects.Add(bump(targetActor, head, 60));
                 }
             }
             #region class1
@@ -170,11 +168,11 @@ namespace Tactics
 
                 pos = new List<KeyFrame>();
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     // The bump starts as the bullet arrives, and it is added only when the target
                     // tile holds an actor.
-                    objects.Add(bump(tact, head, buffer));
+                    objects.Add(bump(targetActor, head, buffer));
                 }
             }
             else if (id == Attack.Type.Slice)
@@ -247,16 +245,16 @@ namespace Tactics
                 #region throwing star
                 // The star flies 5 frames per tile and turns 20 degrees per flight frame. At 3
                 // tiles that is 15 frames and 300 degrees.
-                buffer = g.distanceTo((int)cx, (int)cy, tx, ty) * 5;
+                buffer = g.distanceTo(ix, iy, tx, ty) * 5;
                 pos = new List<KeyFrame>();
                 pos.Add(new KeyFrame(0, cx, cy, cz - 1, DF, DF, DF, 0));
                 // The rotation grows with distance, so a longer throw also spins more turns.
                 pos.Add(new KeyFrame(buffer, tx, ty, tz, DF, DF, DF, buffer * 20));
                 objects.Add(new ASprite(7, pos));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
-                    objects.Add(bump(tact, head, buffer));
+                    objects.Add(bump(targetActor, head, buffer));
                 }
                 #endregion
             }
@@ -290,9 +288,9 @@ namespace Tactics
                 pos.Add(new KeyFrame(40, cx, cy, cz - 1, DF, DF, DF, head.toDegrees()));
                 objects.Add(new ASprite(6, pos));
 
-                foreach (Actor tacti in affectees)
+                foreach (Actor affectee in affectees)
                 {
-                    objects.Add(bump(tacti, head, 40));
+                    objects.Add(bump(affectee, head, 40));
                 }
                 #endregion
             }
@@ -368,7 +366,7 @@ namespace Tactics
                 pos.Add(new KeyFrame(140, cx, cy, cz+1, DF, DF, DF, 1080));
                 objects.Add(new ASprite(6, pos));
 
-                // One throw sound fires at each of the four launches, plus one more at frame 100.
+                // One throw sound fires at each of the four launches; the last key frame marks the end.
                 pos = new List<KeyFrame>();
                 pos.Add(new KeyFrame(20));
                 pos.Add(new KeyFrame(40));
@@ -417,9 +415,9 @@ namespace Tactics
                 pos.Add(new KeyFrame(26, DF, DF, DF));
                 objects.Add(new ASprite(12, pos));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
-                    objects.Add(bump(tact, head, 10));
+                    objects.Add(bump(targetActor, head, 10));
                 }
             }
             else if (id == Attack.Type.CombatFocus)
@@ -563,18 +561,18 @@ namespace Tactics
                 pos = new List<KeyFrame>();
                 // The out arguments overwrite tx and ty with the tile where the charge stops, up
                 // to 5 tiles along side. Everything after this line in the branch uses that
-                // landing tile. tact was looked up from the original target before this.
+                // landing tile. targetActor was looked up from the original target before this.
                 Attack.moveAt(caster.ix, caster.iy, side, 5, g.gs, out tx, out ty);
                 // The charge runs at 7 frames per tile. For example, a 4-tile charge takes 28
                 // frames, and the bump on the original target starts when the caster arrives.
-                int buffer2 = g.distanceTo((int)cx, (int)cy, tx, ty) * 7;
+                int chargeFrames = g.distanceTo(ix, iy, tx, ty) * 7;
                 pos.Add(new KeyFrame(0, caster.x, caster.y, 0));
-                pos.Add(new KeyFrame(buffer2, tx, ty, 0));
+                pos.Add(new KeyFrame(chargeFrames, tx, ty, 0));
                 objects.Add(new AActor(pos, caster));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
-                    objects.Add(bump(tact, head, buffer2));
+                    objects.Add(bump(targetActor, head, chargeFrames));
                 }
                 #endregion
             }
@@ -728,7 +726,7 @@ namespace Tactics
             }
             else if (id == Attack.Type.StickyGoo)
             {
-                buffer = g.distanceTo((int)cx, (int)cy, tx, ty) * 5;
+                buffer = g.distanceTo(ix, iy, tx, ty) * 5;
                 pos = new List<KeyFrame>();
                 pos.Add(new KeyFrame(0, cx, cy, cz - 1));
                 pos.Add(new KeyFrame(40, cx, cy, 35));
@@ -751,7 +749,7 @@ namespace Tactics
             }
             else if (id == Attack.Type.HealingPotion)
             {
-                buffer = g.distanceTo((int)cx, (int)cy, tx, ty) * 5;
+                buffer = g.distanceTo(ix, iy, tx, ty) * 5;
                 pos = new List<KeyFrame>();
                 pos.Add(new KeyFrame(0, cx, cy, cz, DF, DF, 90, 0));
                 pos.Add(new KeyFrame(30, cx, cy, cz+2, DF, DF, 255, 0));
@@ -763,7 +761,7 @@ namespace Tactics
                 pos.Add(new KeyFrame(20));
                 objects.Add(new ASound(3, pos));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     // The aura fades in between frames 30 and 150, while four drops rise one at a
@@ -778,7 +776,7 @@ namespace Tactics
                     objects.Add(spawnAndMove(120, 150, 9, tx, ty - 0.4f, tz, DF, DF, tz + 1, Color.Red));
                     // A Heading built from the marker value is passed to the bump, so the offset
                     // at start+8 is DF-scaled rather than a tile step.
-                    objects.Add(bump(tact, new Heading(DF, DF), 150));
+                    objects.Add(bump(targetActor, new Heading(DF, DF), 150));
 
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(150));
@@ -788,7 +786,7 @@ namespace Tactics
             }
             else if (id == Attack.Type.ManaPotion)
             {
-                buffer = g.distanceTo((int)cx, (int)cy, tx, ty) * 5;
+                buffer = g.distanceTo(ix, iy, tx, ty) * 5;
                 pos = new List<KeyFrame>();
                 pos.Add(new KeyFrame(0, cx, cy, cz, DF, DF, 90, 0));
                 pos.Add(new KeyFrame(30, cx, cy, cz + 2, DF, DF, 255, 0));
@@ -800,7 +798,7 @@ namespace Tactics
                 pos.Add(new KeyFrame(20));
                 objects.Add(new ASound(3, pos));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(30, tx, ty, tz, 64, 64, 60, 0));
@@ -810,7 +808,7 @@ namespace Tactics
                     objects.Add(spawnAndMove(60, 90, 9, tx - 0.4f, ty, tz, DF, DF, tz + 1, Color.White));
                     objects.Add(spawnAndMove(90, 120, 9, tx, ty + 0.4f, tz, DF, DF, tz + 1, Color.White));
                     objects.Add(spawnAndMove(120, 150, 9, tx, ty - 0.4f, tz, DF, DF, tz + 1, Color.White));
-                    objects.Add(bump(tact, new Heading(DF, DF), 150));
+                    objects.Add(bump(targetActor, new Heading(DF, DF), 150));
 
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(150));
@@ -845,15 +843,15 @@ namespace Tactics
             }
             else if (id == Attack.Type.ThrowingKnife)
             {
-                buffer = g.distanceTo((int)cx, (int)cy, tx, ty) * 5;
+                buffer = g.distanceTo(ix, iy, tx, ty) * 5;
                 pos = new List<KeyFrame>();
                 pos.Add(new KeyFrame(0, cx, cy, cz - 1, DF, DF, DF, head.toDegrees()));
                 pos.Add(new KeyFrame(buffer, tx, ty, tz));
                 objects.Add(new ASprite(28, pos));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
-                    objects.Add(bump(tact, head, buffer));
+                    objects.Add(bump(targetActor, head, buffer));
                 }
             }
             else if (id == Attack.Type.Barrage)
@@ -868,8 +866,6 @@ namespace Tactics
                 // of the target, at a random frame between 100 and 114.
                 for (int i = 0; i < 15; i++)
                 {
-                    // buffer is set here but not read inside this loop.
-                    buffer = i * 2;
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(0, cx, cy, cz - 1));
                     pos.Add(new KeyFrame(40, cx, cy, 35));
@@ -893,7 +889,7 @@ namespace Tactics
                 pos.Add(new KeyFrame(100, tx, ty, maph(tx, ty), DF, DF, DF, 180));
                 objects.Add(new ASprite(29, pos));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     // The poison cloud starts when the arrow lands at frame 100. Four drops fall
@@ -959,18 +955,18 @@ namespace Tactics
                 {
                     buffer = i;
                     pos = new List<KeyFrame>();
-                    float tar, tar2;
-                    tar = (float)tx+(float)g.rand.NextDouble()-.5f;
-                    tar2 = (float)ty+(float)g.rand.NextDouble()-.5f;
+                    float aimX, aimY;
+                    aimX = tx + (float)g.rand.NextDouble() - .5f;
+                    aimY = ty + (float)g.rand.NextDouble() - .5f;
                     // head is replaced by the direction to each needle's own random target. This
                     // points each needle along its own flight, and nothing after the loop reads
                     // the original heading.
-                    head = new Heading(tar-cx, tar2-cy);
+                    head = new Heading(aimX-cx, aimY-cy);
                     // Needles start one frame apart. Each flies for 5 frames per tile of distance,
                     // so at distance 3 needle i flies from frame i to frame i+15. The extra 90
-                    // degrees presumably aligns the thin 4x1 sprite with its line of travel.
+                    // degrees aligns the thin 4x1 sprite with its line of travel.
                     pos.Add(new KeyFrame(buffer, cx, cy, cz - 1, 4, 1, DF, head.toDegrees()+90));
-                    pos.Add(new KeyFrame(buffer+g.distanceTo((int)cx, (int)cy, tx, ty) * 5, tar, tar2, tz - 1, DF, DF, DF, head.toDegrees()+90));
+                    pos.Add(new KeyFrame(buffer+g.distanceTo(ix, iy, tx, ty) * 5, aimX, aimY, tz - 1, DF, DF, DF, head.toDegrees()+90));
                     objects.Add(new ASprite(2, pos, seff, Color.LightSlateGray));
 
                 }
@@ -1041,7 +1037,7 @@ namespace Tactics
             }
             else if (id == Attack.Type.Curse)
             {
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(0, tx, ty, tz, 64, 64, 60, 0));
@@ -1066,7 +1062,7 @@ namespace Tactics
                 pos.Add(new KeyFrame(30));
                 objects.Add(new ASound(15, pos));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(30, tx, ty, tz, 64, 64, 60, 0));
@@ -1076,7 +1072,7 @@ namespace Tactics
                     objects.Add(spawnAndMove(60, 90, 9, tx - 0.4f, ty, tz, DF, DF, tz + 1, Color.Red));
                     objects.Add(spawnAndMove(90, 120, 9, tx, ty + 0.4f, tz, DF, DF, tz + 1, Color.Red));
                     objects.Add(spawnAndMove(120, 150, 9, tx, ty - 0.4f, tz, DF, DF, tz + 1, Color.Red));
-                    objects.Add(bump(tact, new Heading(-1,-1), 150));
+                    objects.Add(bump(targetActor, new Heading(-1,-1), 150));
 
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(150));
@@ -1112,7 +1108,7 @@ namespace Tactics
                 pos.Add(new KeyFrame(30));
                 objects.Add(new ASound(15, pos));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(30, tx, ty, tz, 64, 64, 60, 0));
@@ -1146,7 +1142,7 @@ namespace Tactics
                 pos.Add(new KeyFrame(60));
                 objects.Add(new ASound(15, pos));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(10, tx, ty, tz-1, 64, 64, 90, 0));
@@ -1215,7 +1211,7 @@ namespace Tactics
                 pos.Add(new KeyFrame(60));
                 objects.Add(new ASound(15, pos));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(10, tx, ty, tz - 1, 64, 64, 90, 0));
@@ -1248,7 +1244,7 @@ namespace Tactics
                 pos.Add(new KeyFrame(60));
                 objects.Add(new ASound(15, pos));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(10, tx, ty, tz-1, 64, 64, 90, 0));
@@ -1346,14 +1342,14 @@ namespace Tactics
                 pos.Add(new KeyFrame(45));
                 objects.Add(new ASound(26, pos));
 
-                float tar, tar2;
-                tar = cx + 4 * head.x;
-                tar2 = cy + 4 * head.y;
+                float aimX, aimY;
+                aimX = cx + 4 * head.x;
+                aimY = cy + 4 * head.y;
                 for (int i = 0; i < 15; i++)
                 {
                     // 15 pellets spread within one tile of a point 4 tiles along the heading, all
                     // flying from frame 0 to 45.
-                    objects.Add(spawnAndMove(0, 45, 17, cx, cy, cz - 1, tar + (float)g.rand.NextDouble()*2-1, tar2+(float)g.rand.NextDouble()*2-1, tz-1));
+                    objects.Add(spawnAndMove(0, 45, 17, cx, cy, cz - 1, aimX + (float)g.rand.NextDouble()*2-1, aimY+(float)g.rand.NextDouble()*2-1, tz-1));
                 }
                 #endregion
             }
@@ -1389,7 +1385,7 @@ namespace Tactics
             }
             else if (id == Attack.Type.PoisonDart)
             {
-                buffer = g.distanceTo((int)cx, (int)cy, tx, ty) * 5;
+                buffer = g.distanceTo(ix, iy, tx, ty) * 5;
                 pos = new List<KeyFrame>();
                 pos.Add(new KeyFrame(0, cx, cy, cz - 1, DF, DF, DF, head.toDegrees()));
                 pos.Add(new KeyFrame(buffer, tx, ty, tz-1));
@@ -1397,7 +1393,7 @@ namespace Tactics
 
                 pos = new List<KeyFrame>();
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     // The dart arrives at frame buffer, which is 5 frames per tile. The cloud and
                     // the four drops are keyed from that moment, so they last 120 frames after the
@@ -1414,7 +1410,7 @@ namespace Tactics
             }
             else if (id == Attack.Type.ParalyzingDart)
             {
-                buffer = g.distanceTo((int)cx, (int)cy, tx, ty) * 5;
+                buffer = g.distanceTo(ix, iy, tx, ty) * 5;
                 pos = new List<KeyFrame>();
                 pos.Add(new KeyFrame(0, cx, cy, cz - 1, DF, DF, DF, head.toDegrees()));
                 pos.Add(new KeyFrame(buffer, tx, ty, tz - 1));
@@ -1422,7 +1418,7 @@ namespace Tactics
 
                 pos = new List<KeyFrame>();
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos.Add(new KeyFrame(buffer, tx, ty, tz, 64, 64, 60, 0));
                     pos.Add(new KeyFrame(buffer + 120, tx, ty, tz, 64, 64, 200, 0));
@@ -1441,7 +1437,7 @@ namespace Tactics
                 pos.Add(new KeyFrame(60));
                 objects.Add(new ASound(3, pos));
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(10, tx, ty, tz-1, 64, 64, 90, 0));
@@ -1536,7 +1532,7 @@ namespace Tactics
             }
             else if (id == Attack.Type.Absorb)
             {
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(0));
@@ -1560,7 +1556,7 @@ namespace Tactics
             
             else if (id == Attack.Type.Feedback)
             {
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(0));
@@ -1590,7 +1586,7 @@ namespace Tactics
 
                 pos = new List<KeyFrame>();
 
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(10, tx, ty, tz - 1, 64, 64, 90, 0));
@@ -1602,12 +1598,12 @@ namespace Tactics
                     pos.Add(new KeyFrame(80));
                     objects.Add(new ASound(23, pos));
 
-                    objects.Add(bump(tact, new Heading(-1, -1), 50));
+                    objects.Add(bump(targetActor, new Heading(-1, -1), 50));
                 }
             }
             else if (id == Attack.Type.StiffPorter)
             {
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(0));
@@ -1630,7 +1626,7 @@ namespace Tactics
             }
             else if (id == Attack.Type.HeartyStout)
             {
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(0));
@@ -1652,7 +1648,7 @@ namespace Tactics
             }
             else if (id == Attack.Type.StrongAle)
             {
-                if (tact != null)
+                if (targetActor != null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(0));
@@ -1760,9 +1756,9 @@ namespace Tactics
 
                 pos = new List<KeyFrame>();
 
-                if (tact != null)
+                if (targetActor != null)
                 {
-                    objects.Add(bump(tact, head, buffer));
+                    objects.Add(bump(targetActor, head, buffer));
                 }
             }
             else if (id == Attack.Type.HealMinions)
@@ -1771,7 +1767,6 @@ namespace Tactics
                 // reused for each such actor's tile in turn.
                 foreach (Actor a in affectees)
                 {
-                    // The id cut-off of 70 is the only filter applied to the affected actors.
                     if (a.id >= 70)
                     {
                         tx = a.ix;
@@ -1786,7 +1781,7 @@ namespace Tactics
             else if (id == Attack.Type.RigorMortis)
             {
                 seff = SpriteEffects.FlipVertically;
-                if (tact != null)
+                if (targetActor != null)
                 {
 
                     pos = new List<KeyFrame>();
@@ -1807,7 +1802,7 @@ namespace Tactics
             }
             else if (id == Attack.Type.PoisonBlade)
             {
-                buffer = g.distanceTo((int)cx, (int)cy, tx, ty) * 5;
+                buffer = g.distanceTo(ix, iy, tx, ty) * 5;
                 pos = new List<KeyFrame>();
                 pos.Add(new KeyFrame(0, cx, cy, cz - 1, DF, DF, DF, head.toDegrees()));
                 pos.Add(new KeyFrame(buffer, tx, ty, tz));
@@ -1815,9 +1810,9 @@ namespace Tactics
 
                 pos = new List<KeyFrame>();
 
-                if (tact != null)
+                if (targetActor != null)
                 {
-                    objects.Add(bump(tact, head, buffer));
+                    objects.Add(bump(targetActor, head, buffer));
                     objects.Add(spawnAndMove(buffer, buffer+30, 30, tx, ty, tz, tx, ty, tz - 1, Color.Green));
 
                     pos.Add(new KeyFrame(buffer, tx, ty, tz, DF, DF, 60, 0));
@@ -1925,7 +1920,7 @@ namespace Tactics
             }
             else if (id == Attack.Type.SpiritSiphon)
             {
-                if (tact != null)
+                if (targetActor != null)
                 {
                     // The wisps return at 40 frames per tile, buffer times 10 over a 4-per-tile
                     // base, and leave 10 frames apart. The caster's aura starts when the first
@@ -2120,7 +2115,7 @@ namespace Tactics
             }
             else if(id == Attack.Type.Hex)
             {
-                if(tact!=null)
+                if(targetActor!=null)
                 {
                     pos = new List<KeyFrame>();
                     pos.Add(new KeyFrame(0, tx, ty, tz, 64, 64, 60, 0));
@@ -2257,13 +2252,13 @@ namespace Tactics
             // The effect counts as finished only when every part reports done on the same frame. A
             // part that finishes early keeps being drawn and queried until the slowest one ends.
             // With an empty object list the flag comes out true after the first call.
-            bool isDoneT = true;
+            bool allDone = true;
             foreach (AObject o in objects)
             {
                 o.draw(camerax, cameray, cameraz, step);
-                isDoneT &= o.isDone;
+                allDone &= o.isDone;
             }
-            isDone = isDoneT;
+            isDone = allDone;
             // The step is incremented after drawing, so a key frame at 0 is seen on the first draw
             // and one at N on call N+1.
             step++;
