@@ -13,7 +13,7 @@ namespace Tactics
     /// </summary>
     class CButton : Control
     {
-        private event ClickedHandler v;
+        private event ClickedHandler clicked;
         public int x, y, w, h;
         private int textw, texth;
         private bool mouseover;
@@ -27,12 +27,12 @@ namespace Tactics
         {
             add
             {
-                this.v += value;
+                this.clicked += value;
             }
 
             remove
             {
-                this.v -= value;
+                this.clicked -= value;
             }
         }
 
@@ -86,15 +86,15 @@ namespace Tactics
         {
             if (visible)
             {
-                Color over, txt;
-                if (mouseover) { over = new Color(163, 183, 178); } 
-                else { over = new Color(163, 163, 163); }
+                Color fill, txt;
+                if (mouseover) { fill = new Color(163, 183, 178); } 
+                else { fill = new Color(163, 163, 163); }
 
                 if (enabled) { txt = Color.Black; }
                 else { txt = new Color(81, 81, 81); }
 
                 g.spriteBatch.Draw(g.pixel, new Rectangle(x, y, w, h), new Color(45, 74, 103));
-                g.spriteBatch.Draw(g.pixel, new Rectangle(x+1, y+1, w-2, h-2), over);
+                g.spriteBatch.Draw(g.pixel, new Rectangle(x+1, y+1, w-2, h-2), fill);
                 g.spriteBatch.DrawString(g.font, text, new Vector2(x + w/2 - textw/2, y + h/2 - texth/2), txt);
             }
         }
@@ -107,7 +107,7 @@ namespace Tactics
         {
             g.mouse.handled = true;
             // This throws if nothing has subscribed to Clicked.
-            v();
+            clicked();
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Tactics
     /// </summary>
     class CMapLocator : Control
     {
-        private event ClickedHandler u;
+        private event ClickedHandler clicked;
         private static Texture2D icon;
         private int x, y;
         private int offx, offy;
@@ -33,12 +33,12 @@ namespace Tactics
         {
             add
             {
-                this.u += value;
+                this.clicked += value;
             }
 
             remove
             {
-                this.u -= value;
+                this.clicked -= value;
             }
         }
 
@@ -51,7 +51,7 @@ namespace Tactics
             if (mouseover && g.mouse.click())
             {
                 // This throws if nothing has subscribed to Clicked.
-                u();
+                clicked();
             }
         }
 

@@ -18,7 +18,7 @@ namespace Tactics
   {
     const int ROW = 34;
 
-    public List<int> availableActors;
+    public List<int> actorIds;
     public event ClassHoveredHandler Hover;
     public event ClassSelectedHandler Select;
     int x, y, w, h;
@@ -27,7 +27,7 @@ namespace Tactics
 
     public ClassList(List<int> ids, int x, int y, int w, int h)
     {
-      availableActors = ids;
+      actorIds = ids;
       this.x = x;
       this.y = y;
       this.w = w;
@@ -37,21 +37,21 @@ namespace Tactics
 
     public void Add(int id)
     {
-      int at = availableActors.Count;
-      if (at > 0 && availableActors[at - 1] == 0)
+      int at = actorIds.Count;
+      if (at > 0 && actorIds[at - 1] == 0)
         at--;
-      availableActors.Insert(at, id);
+      actorIds.Insert(at, id);
     }
 
     public void Remove(int id)
     {
-      availableActors.Remove(id);
-      top = System.Math.Max(0, System.Math.Min(top, availableActors.Count - Rows()));
+      actorIds.Remove(id);
+      top = System.Math.Max(0, System.Math.Min(top, actorIds.Count - Rows()));
     }
 
     public int Count()
     {
-      return availableActors.Count;
+      return actorIds.Count;
     }
 
     public bool IsMouseOver()
@@ -71,13 +71,13 @@ namespace Tactics
         return;
 
       if (g.mouse.scroll() != 0)
-        top = System.Math.Max(0, System.Math.Min(top - g.mouse.scroll() / 120, availableActors.Count - Rows()));
+        top = System.Math.Max(0, System.Math.Min(top - g.mouse.scroll() / 120, actorIds.Count - Rows()));
 
       int row = (g.mouse.y - y) / ROW;
-      if (row < Rows() && top + row < availableActors.Count)
+      if (row < Rows() && top + row < actorIds.Count)
       {
         numOver = top + row;
-        int id = availableActors[numOver];
+        int id = actorIds[numOver];
         if (Hover != null)
           Hover(id);
         if (g.mouse.click())
@@ -94,9 +94,9 @@ namespace Tactics
     {
       g.spriteBatch.Draw(g.pixel, new Rectangle(x, y, w, h), g.players.color(1));
       g.spriteBatch.Draw(g.pixel, new Rectangle(x + 1, y + 1, w - 2, h - 2), g.makeColor(Color.White, (byte)128));
-      for (int r = 0; r < Rows() && top + r < availableActors.Count; r++)
+      for (int r = 0; r < Rows() && top + r < actorIds.Count; r++)
       {
-        int id = availableActors[top + r];
+        int id = actorIds[top + r];
         int ry = y + r * ROW;
         if (top + r == numOver)
           g.spriteBatch.Draw(g.pixel, new Rectangle(x + 1, ry + 1, w - 2, ROW - 1), new Color(163, 183, 178));
@@ -104,10 +104,10 @@ namespace Tactics
         g.spriteBatch.DrawString(g.font, Actor.name(id), new Vector2(x + 38, ry + ROW / 2 - (int)g.font.MeasureString(Actor.name(id)).Y / 2), Color.Black);
       }
       // A bar at the right edge shows which part of a longer list is in view.
-      if (availableActors.Count > Rows())
+      if (actorIds.Count > Rows())
       {
-        int barH = (h - 2) * Rows() / availableActors.Count;
-        int barY = y + 1 + (h - 2) * top / availableActors.Count;
+        int barH = (h - 2) * Rows() / actorIds.Count;
+        int barY = y + 1 + (h - 2) * top / actorIds.Count;
         g.spriteBatch.Draw(g.pixel, new Rectangle(x + w - 3, barY, 2, barH), new Color(45, 74, 103));
       }
     }

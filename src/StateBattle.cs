@@ -1877,14 +1877,7 @@ namespace Tactics
 				int bas = g.map.height(centerX, centerY) * 16;
 				holdingRightButton = g.keys.held(Keys.Space) || g.mouse.rHeld();
 				g.gd.Clear(new Color(40, 40, 40));
-				if (holdingRightButton || g.lockActorDetails)
-				{
-					 g.map.showActorB = true;
-				}
-				else
-				{
-					 g.map.showActorB = true;
-				}
+				g.map.showActorB = true;
 				Actor act;
 				int cx, cy;
 				bool[,] restrict;

@@ -34,17 +34,17 @@ namespace Tactics
             List<int[]> bargs = new List<int[]>();
             bargs.Add(selected);
             bargs.Add(enc.battles[battle].enemies);
-            bool[] bools;
+            bool[] ai;
 
             // In hard mode, a third side is added from hardenemies, with a matching flag.
             if (g.inHardMode)
             {
                 bargs.Add(enc.battles[battle].hardenemies);
-                bools = new bool[] { false, true, true };
+                ai = new bool[] { false, true, true };
             }
-            else { bools = new bool[] { false, true }; }
+            else { ai = new bool[] { false, true }; }
 
-            g.stateStack.Insert(0, new StateBattle(bargs, false, bools));
+            g.stateStack.Insert(0, new StateBattle(bargs, false, ai));
             // stateStack[0] is the battle just pushed, so any pre-battle dialog is tied to it.
             StateDialog.DoBeforeBattle(g.currEncounter.id, g.stateStack[0]);
             battle++;

@@ -20,7 +20,7 @@ namespace Tactics
         CButton btAdvance;
         CButton btReturn;
         ControlArray controls;
-        int selectedActor;
+        int hoveredActor;
 
         /**
          *  Constructs a StateBattlePrep object with default data.
@@ -87,7 +87,7 @@ namespace Tactics
         private void evFight()
         {
             // Pushes the battle on top and keeps this screen underneath it on the stack.
-            g.stateStack.Insert(0, new StateBattleManager(g.currEncounter, selection.availableActors.ToArray()));
+            g.stateStack.Insert(0, new StateBattleManager(g.currEncounter, selection.actorIds.ToArray()));
         }
 
         public override void Update()
@@ -100,7 +100,7 @@ namespace Tactics
             // Clears the info panel when the pointer is over neither list. This check runs after
             // controls.Update so a hover on this frame still counts.
             if (!available.IsMouseOver() && !selection.IsMouseOver())
-                selectedActor = 0;
+                hoveredActor = 0;
         }
 
         private void evDeselect(int id)
@@ -112,14 +112,14 @@ namespace Tactics
         private void evSelect(int id)
         {
             // If only the random entry is left, there is nothing to pick.
-            if (available.availableActors.Count == 1)
+            if (available.actorIds.Count == 1)
                 return;
             if (id == 0)
             {
                 Random rand = new Random();
                 // Next(Count - 1) leaves out the last index, the random entry, which ClassList
                 // keeps last. For example, with 4 entries it picks index 0, 1 or 2.
-                id = available.availableActors[rand.Next(available.availableActors.Count - 1)];
+                id = available.actorIds[rand.Next(available.actorIds.Count - 1)];
             }
             // When the squad is full the choice is refused with a sound, and both lists stay
             // unchanged.
@@ -134,7 +134,7 @@ namespace Tactics
 
         private void evHover(int id)
         {
-            selectedActor = id;
+            hoveredActor = id;
         }
 
         public override void Draw()
@@ -158,12 +158,12 @@ namespace Tactics
             rec = new Rectangle(posX + 1, posY + 1, panelW - 2, panelH - 2);
             g.spriteBatch.Draw(g.pixel, rec, fgcolor);
             Vector2 pos;
-            if (selectedActor > 0)
+            if (hoveredActor > 0)
             {
                 pos = new Vector2(posX + 4, posY + 4);
                 // A temporary actor is built only to read its stats and text for display. It is
                 // not added to any battle.
-                Actor selAct = new Actor(selectedActor, 0, 0, 1);
+                Actor selAct = new Actor(hoveredActor, 0, 0, 1);
                 g.spriteBatch.DrawString(g.fontLarger, selAct.name(), pos, Color.Black);
                 pos = new Vector2(posX + 10, posY + 28);
                 g.spriteBatch.DrawString(g.bold, "HP:  " + selAct.maxhp(), pos, Color.Black);

@@ -149,7 +149,7 @@ namespace Tactics
             }
             else
             {
-                alpha = (float)timer1 / (float)FADE_MAX;
+                alpha = (float)timer1 / FADE_MAX;
             }
 
             int ypos = 50;

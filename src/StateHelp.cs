@@ -22,11 +22,8 @@ namespace Tactics
         public StateHelp()
         {
             page = 1;
-            // Both branches give 5, and every page switch in Draw covers cases 1 to 5.
-            if (g.HD)
-                pagemax = 5;
-            else
-                pagemax = 5;
+            // Every page switch in Draw covers cases 1 to 5.
+            pagemax = 5;
 
             controls = new ControlArray();
             // The three 100-wide buttons are centred in a row: Prev at -200, Exit at -50, Next at

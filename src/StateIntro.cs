@@ -64,36 +64,36 @@ namespace Tactics {
             int holdtime = 60;
 
             if (timer1 < stage1) { //art->banner
-                s = translate("Necromancers cast a spell_across the land");
+                s = breakLines("Necromancers cast a spell_across the land");
                 textPos = new Vector2(x, (int)(g.bufferH / 2 - g.fontLarger.MeasureString(s).Y / 2));
                 g.spriteBatch.DrawString(g.fontLarger, s, textPos, col);
                 g.spriteBatch.Draw(b1, pos, Color.White);
                 DrawFadeOverlay(getFade(timer1, 0, stage1, fadetime), Color.Black);
             } else if (timer1 < stage2) {
-                s = translate("It found all the most_powerful warriors");
+                s = breakLines("It found all the most_powerful warriors");
                 textPos = new Vector2(x, (int)(g.bufferH / 2 - g.fontLarger.MeasureString(s).Y / 2));
                 g.spriteBatch.DrawString(g.fontLarger, s, textPos, col);
                 g.spriteBatch.Draw(b2, pos, Color.White);
                 DrawFadeOverlay(getFade(timer1, stage1, stage2, fadetime), Color.Black);
             } else if (timer1 < stage3) {
-                s = translate("And possessed them");
+                s = breakLines("And possessed them");
                 textPos = new Vector2(x, (int)(g.bufferH / 2 - g.fontLarger.MeasureString(s).Y / 2));
                 g.spriteBatch.DrawString(g.fontLarger, s, textPos, col);
                 g.spriteBatch.Draw(b3, pos, Color.White);
                 DrawFadeOverlay(getFade(timer1, stage2, stage3, fadetime), Color.Black);
             } else if (timer1 < stage4) {
-                s = translate("Soon, the necromancers_had an army");
+                s = breakLines("Soon, the necromancers_had an army");
                 textPos = new Vector2(x, (int)(g.bufferH / 2 - g.fontLarger.MeasureString(s).Y / 2));
                 g.spriteBatch.DrawString(g.fontLarger, s, textPos, col);
                 g.spriteBatch.Draw(b4, pos, Color.White);
                 DrawFadeOverlay(getFade(timer1, stage3, stage4, fadetime), Color.Black);
             } else if (timer1 < stage5) {
-                s = translate("But even in the world's_       darkest hour");
+                s = breakLines("But even in the world's_       darkest hour");
                 textPos = new Vector2((int)(g.bufferW / 2 - g.fontLarger.MeasureString(s).X / 2), (int)(g.bufferH / 2 - g.fontLarger.MeasureString(s).Y / 2));
                 g.spriteBatch.DrawString(g.fontLarger, s, textPos, Color.White);
                 DrawFadeOverlay(getFade(timer1, stage4, stage5, fadetime), Color.Black);
             } else if(timer1 < stage6) {
-                s = translate("There is still hope");
+                s = breakLines("There is still hope");
                 textPos = new Vector2((int)(g.bufferW / 2 - g.fontLarger.MeasureString(s).X / 2), (int)(g.bufferH / 2 - g.fontLarger.MeasureString(s).Y / 2));
                 g.spriteBatch.DrawString(g.fontLarger, s, textPos, Color.White);
                 // The last stage fades in over 30 ticks, but fades out over 60 ticks from 2390 to
@@ -108,16 +108,16 @@ namespace Tactics {
         /// <summary>
         /// Underscores in the captions mark line breaks.
         /// </summary>
-        public string translate(string str) {
+        public string breakLines(string str) {
             return str.Replace("_", "\n");
         }
 
         //linear animation
         float getFade(int curr, int min, int max, int div) {
             if(curr < min+div)
-                return 1.0F - (float)(curr-min) / (float)(div);
+                return 1.0F - (float)(curr-min) / div;
             if (curr > max - div)
-                return 1.0F - (float)(max - curr) / (float)(div);
+                return 1.0F - (float)(max - curr) / div;
             return 0;
         }
 

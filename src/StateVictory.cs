@@ -78,12 +78,12 @@ namespace Tactics
                     unlockActor = 2;
                 else if (hardlevels == HARD_3 && !g.availableActors.Contains(4))
                     unlockActor = 4;
-                else if (hardlevels < 5)
-                    hardlevelsleft = 5 - hardlevels;
-                else if (hardlevels < 10)
-                    hardlevelsleft = 10 - hardlevels;
-                else if (hardlevels < 20)
-                    hardlevelsleft = 20 - hardlevels;
+                else if (hardlevels < HARD_1)
+                    hardlevelsleft = HARD_1 - hardlevels;
+                else if (hardlevels < HARD_2)
+                    hardlevelsleft = HARD_2 - hardlevels;
+                else if (hardlevels < HARD_3)
+                    hardlevelsleft = HARD_3 - hardlevels;
             }
             g.PlayMusic(g.musicVictory, true, 0.7f);
         }
@@ -230,13 +230,11 @@ namespace Tactics
                 // Draws the battle underneath, so that screen must stay at stack index 1 while
                 // this one is on top.
                 g.stateStack[1].Draw();
-                // This reduces to timer1, counting 30 down to 0 while the title scrolls in.
-                int step = SCROLL_MAX * timer1 / SCROLL_MAX;
                 if (state == EStateVictory.Scroll)
                 {
                     // The white wash grows from 0 to 0.4 as timer1 falls from 30 to 0.
-                    DrawFadeOverlay(0.4f * (1f - timer1 / 30f), Color.White);
-                    DrawTitle("Victory!", Color.Green, step);
+                    DrawFadeOverlay(0.4f * (1f - timer1 / (float)SCROLL_MAX), Color.White);
+                    DrawTitle("Victory!", Color.Green, timer1);
                 }
                 else
                 {

@@ -90,10 +90,10 @@ namespace Tactics
             controls.Add(locate);
 
             // "Fight" button
-            int padding = 80;
+            int buttonWidth = 80;
             // Enter and Space trigger the same handler as clicking the marker.
-            btFight = new CButton(g.bufferW / 2 - padding / 2, g.bufferH - 24, "Fight!");
-            btFight.w = padding;
+            btFight = new CButton(g.bufferW / 2 - buttonWidth / 2, g.bufferH - 24, "Fight!");
+            btFight.w = buttonWidth;
             btFight.AddKeyHandler(Keys.Enter);
             btFight.AddKeyHandler(Keys.Space);
             btFight.Clicked += new ClickedHandler(MinifigClicked);
@@ -125,10 +125,7 @@ namespace Tactics
             g.currEncounter = g.encounters[1];
 
             //Hard-coded squad for the first battle
-            int[] squad;
-
-            int[] s1 = { 7, 57 };
-            squad = s1;
+            int[] squad = { 7, 57 };
 
             List<int[]> bargs = new List<int[]>();
             bargs.Add(squad);
@@ -337,7 +334,7 @@ namespace Tactics
 
             if (state == EWorldState.Fade)
             {
-                DrawFadeOverlay((float)(timer1 / 60f), Color.White);
+                DrawFadeOverlay(timer1 / 60f, Color.White);
             }
         }
 

@@ -260,7 +260,7 @@ namespace Tactics.Tests
                 list.Add(3);
                 list.Add(12);
             });
-            Assert.Equal(new List<int> { 7, 3, 12, 0 }, host.Do(() => new List<int>(list.availableActors)));
+            Assert.Equal(new List<int> { 7, 3, 12, 0 }, host.Do(() => new List<int>(list.actorIds)));
             Assert.Equal(4, host.Do(() => list.Count()));
             // The second entry, one row of 34 pixels down.
             host.Click(60, 20 + 34 + 17);
