@@ -94,12 +94,11 @@ namespace Tactics {
                     calculateDistances(target.ix, target.iy);
             }
 
-            actor.Clone();
             string plan = "";
             // The starting score is lowered by 100, so a plan can still be chosen even when every
             // line of play scores a little below the current state.
-            float bestcost = evaluate(originalGs, actor.player, 0) - 100;
-            rec(originalGs, originalGs.getActorID((int)actor.x, (int)actor.y), "", 0, ref plan, ref bestcost, lastMove);
+            float bestScore = evaluate(originalGs, actor.player, 0) - 100;
+            rec(originalGs, originalGs.getActorID((int)actor.x, (int)actor.y), "", 0, ref plan, ref bestScore, lastMove);
 
             if (plan.Length > 0)
                 this.plan = plan.Substring(1); //remove first '|'
@@ -131,8 +130,8 @@ namespace Tactics {
         /// tiles as better.
         /// </summary>
         void calculateDistances(int startx, int starty) {
-            Queue<xyz> stack = new Queue<xyz>();
-            stack.Enqueue(new xyz(startx, starty, 0));
+            Queue<xyz> queue = new Queue<xyz>();
+            queue.Enqueue(new xyz(startx, starty, 0));
 
             xyz current;
             int x, y, z;
@@ -142,8 +141,8 @@ namespace Tactics {
                     dists[x, y] = g.map.w * g.map.h + g.distanceTo(x, y, startx, starty) * 2; //deadzone areas
                 }
 
-            while (stack.Count() > 0) {
-                current = stack.Dequeue();
+            while (queue.Count() > 0) {
+                current = queue.Dequeue();
                 x = current.x;
                 y = current.y;
                 z = current.z;
@@ -152,13 +151,13 @@ namespace Tactics {
                     dists[x, y] = z;
                     z++;
                     if (x > 0 && canWalk(x, y, -1, 0) && dists[x - 1, y] > z)
-                        stack.Enqueue(new xyz(x - 1, y, z));
+                        queue.Enqueue(new xyz(x - 1, y, z));
                     if (x < g.map.w && canWalk(x, y, 1, 0) && dists[x + 1, y] > z)
-                        stack.Enqueue(new xyz(x + 1, y, z));
+                        queue.Enqueue(new xyz(x + 1, y, z));
                     if (y > 0 && canWalk(x, y, 0, -1) && dists[x, y - 1] > z)
-                        stack.Enqueue(new xyz(x, y - 1, z));
+                        queue.Enqueue(new xyz(x, y - 1, z));
                     if (y < g.map.h && canWalk(x, y, 0, 1) && dists[x, y + 1] > z)
-                        stack.Enqueue(new xyz(x, y + 1, z));
+                        queue.Enqueue(new xyz(x, y + 1, z));
                 }
             }
         }
@@ -173,10 +172,10 @@ namespace Tactics {
 
         /// <summary>
         /// Depth-first search over moves, attacks, block and wait. The best leaf score is kept in
-        /// bestcost and its plan in bestplan. At most MAXDEPTH actions are taken, and two fewer for
+        /// bestScore and its plan in bestplan. At most MAXDEPTH actions are taken, and two fewer for
         /// actor ids 34 and 2.
         /// </summary>
-        void rec(GameState gs, int actorID, string plan, int depth, ref string bestplan, ref float bestcost, bool justMoved) {
+        void rec(GameState gs, int actorID, string plan, int depth, ref string bestplan, ref float bestScore, bool justMoved) {
             const int MAXDEPTH = 4;
             bool[,] targets;
             int[,] walkable;
@@ -195,8 +194,8 @@ namespace Tactics {
                 // Any AP left over is worth 10 points each.
                 float result = evaluate(gs, act.player, act.ap * 10); //for when some ap is left
 
-                if (result > bestcost) {
-                    bestcost = result;
+                if (result > bestScore) {
+                    bestScore = result;
                     bestplan = plan;
                 }
 
@@ -223,7 +222,7 @@ namespace Tactics {
                             if (act2.ap >= 0 && act2.ap != act.ap) {
                                 act2.x = x;
                                 act2.y = y;
-                                rec(gs2, actorID, plan + "|M," + x + "," + y, depth, ref bestplan, ref bestcost, true);
+                                rec(gs2, actorID, plan + "|M," + x + "," + y, depth, ref bestplan, ref bestScore, true);
                             }
                         }
             }
@@ -269,7 +268,7 @@ namespace Tactics {
                                 act2.ap -= atk.apUsed();
                                 act2.adjMP(-atk.mpUsed());
 
-                                rec(gs2, actorID, plan + "|A," + a + "," + x + "," + y, depth, ref bestplan, ref bestcost, false); //also try moving now
+                                rec(gs2, actorID, plan + "|A," + a + "," + x + "," + y, depth, ref bestplan, ref bestScore, false); //also try moving now
                             }
                         }
             }
@@ -284,7 +283,7 @@ namespace Tactics {
                 // Blocking turns all remaining AP into MP and ends the turn, which the "|B|C" plan
                 // records.
                 act2.ap = 0;
-                rec(gs2, actorID, plan + "|B|C", depth, ref bestplan, ref bestcost, false);
+                rec(gs2, actorID, plan + "|B|C", depth, ref bestplan, ref bestScore, false);
             }
             //wait
             {
@@ -292,7 +291,7 @@ namespace Tactics {
                 Actor act2 = gs2.actors[actorID];
                 act2.adjMP(act2.ap * StateBattle.MP_FROM_MED);
                 act2.ap = 0;
-                rec(gs2, actorID, plan + "|C", depth, ref bestplan, ref bestcost, false);
+                rec(gs2, actorID, plan + "|C", depth, ref bestplan, ref bestScore, false);
             }
         }
 
@@ -305,7 +304,7 @@ namespace Tactics {
         /// </summary>
         float evaluate(GameState gs, int player, int bonus) {
             count++;
-            int test = 0;
+            int score = 0;
             player = Math.Abs(player);
 
             foreach (Actor act in gs.actors) {
@@ -360,11 +359,11 @@ namespace Tactics {
                     h = (int)(-h * 1.2); //all of these are emphasized + bonus to all
                 }
 
-                test += h;
+                score += h;
             }
-            test += (int)(g.rand.NextDouble() * 4); //randomness for tiebreakers
+            score += (int)(g.rand.NextDouble() * 4); //randomness for tiebreakers
 
-            return (float)test;
+            return score;
         }
 
         #endregion

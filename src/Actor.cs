@@ -24,7 +24,7 @@ namespace Tactics
         public float y;
         public float jump = 0;
         public Direction dir;
-        public int variable = 0;
+        public int voidTurns = 0;
 
         public StatusEffect status
         {
@@ -163,7 +163,7 @@ namespace Tactics
             this.y = y;
             this.hp = maxhp();
             this.mp = maxmp();
-            this.variable = 0;
+            this.voidTurns = 0;
             this.status = StatusEffect.None;
             this.buff = Buff.None;
             this.buffLeft = 0;
@@ -845,7 +845,7 @@ namespace Tactics
         /// Slot index 0 to 2 picks skills 1 to 3. Any other value, including a negative one,
         /// returns skill4.
         /// </summary>
-        public Attack.Type getAttack(int id)
+        public Attack.Type getAttack(int slot)
         {
             Attack.Type skill1 = Attack.Type.None;
             Attack.Type skill2 = Attack.Type.None;
@@ -854,11 +854,11 @@ namespace Tactics
 
             getAttacks(ref skill1, ref skill2, ref skill3, ref skill4);
 
-            if (id == 0)
+            if (slot == 0)
                 return skill1;
-            if (id == 1)
+            if (slot == 1)
                 return skill2;
-            if (id == 2)
+            if (slot == 2)
                 return skill3;
             return skill4;
 
@@ -888,14 +888,13 @@ namespace Tactics
                 messages.Add("+" + (mp - temp2) + " MP");
             }
 
-            // For id 60, variable counts turns spent in that form. On the third call it reverts to
+            // For id 60, voidTurns counts turns spent in that form. On the third call it reverts to
             // id 22 with half HP (integer division, so 95 becomes 47), 15 MP and the counter
             // reset.
             if (id == 60)
-                variable++;
+                voidTurns++;
 
-            if ((id == 60 && variable > 2)
-               )
+            if (id == 60 && voidTurns > 2)
             {
                 messages.Add("Recharge Void Stone");
                 hp /= 2;
@@ -903,7 +902,7 @@ namespace Tactics
                 // id changes here, so maxhp, maxmp and maxAp after this point use the id 22
                 // tables. That includes the ap reset at the end of this method.
                 id = 22;
-                variable = 0;
+                voidTurns = 0;
             }
 
             // A stun ends at this turn start no matter how many ticks remain, so a stunned unit
@@ -973,7 +972,7 @@ namespace Tactics
         {
             // Height is the tile's stack count minus 1, lowered by jump in units of 16. For
             // example, jump 32 lowers z by 2.
-            drawAt(x, y, g.map.map[(int)Math.Round(x), (int)Math.Round(y)].Count() - 1 - jump / 16f, offx, offy, offz);
+            drawAt(x, y, g.map.map[ix, iy].Count() - 1 - jump / 16f, offx, offy, offz);
         }
         public void drawAt(float x, float y, float z, float offsetX, float offsetY, float offz)
         {
@@ -1093,8 +1092,6 @@ namespace Tactics
             int x = g.render.Width / 2 + g.isoX(this.x, this.y, z) - 32 - ox;
             int y = g.render.Height / 2 + g.isoY(this.x, this.y, z) - oy - 20;
 
-            Vector2 pos = new Vector2(x, y);
-
             //draw health
             Rectangle rec = new Rectangle(x + 11, y, 42, 4);
             g.spriteBatch.Draw(pixel, rec, Color.Maroon);
@@ -1126,9 +1123,7 @@ namespace Tactics
             int x = g.bufferW / 2 + g.isoX(this.x, this.y, z) - 32 - ox;
             int y = g.bufferH / 2 + g.isoY(this.x, this.y, z) - oy - 20;
 
-            Vector2 pos = new Vector2(x, y);
-            pos.Y = y - 18;
-            pos.X = x + 15;
+            Vector2 pos = new Vector2(x + 15, y - 18);
             if (status != StatusEffect.None)
                 g.spriteBatch.Draw(iconStatus[(int)status], pos, Color.White);
             pos.X = x + 31;
@@ -1137,7 +1132,7 @@ namespace Tactics
 
         }
         /// <summary>
-        /// Fields not copied here keep their defaults, including ap-independent state such as jump,
+        /// Fields not copied here keep their defaults, including state such as jump,
         /// order, hasGone, miss and crit. Status and buff are assigned first, because their setters
         /// overwrite the counters that are copied right after.
         /// </summary>
@@ -1157,7 +1152,7 @@ namespace Tactics
             act.player = player;
             act.uid = uid;
             act.dir = dir;
-            act.variable = variable;
+            act.voidTurns = voidTurns;
             act.fade = 255;
             return act;
         }
@@ -1253,7 +1248,7 @@ namespace Tactics
             return res;
         }
         /// <summary>
-        /// This copies combat results onto a live unit. Position, facing, variable and draw state
+        /// This copies combat results onto a live unit. Position, facing, voidTurns and draw state
         /// are kept. Status and buff go through their setters, so the counters are copied after
         /// them to override the setter defaults.
         /// </summary>
@@ -1432,17 +1427,17 @@ namespace Tactics
 
         public string desc()
         {
-            return deschHelp(id).Replace("_","\n");
+            return descHelp(id).Replace("_","\n");
         }
         public static string desc(int id)
         {
-            return deschHelp(id).Replace("_", "\n");
+            return descHelp(id).Replace("_", "\n");
         }
         /// <summary>
         /// An underscore marks a line break; desc turns each one into a newline. Ids with no entry
         /// return an empty string.
         /// </summary>
-        private static string deschHelp(int id)
+        private static string descHelp(int id)
         {
             switch (id)
             {

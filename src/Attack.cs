@@ -445,7 +445,7 @@ namespace Tactics
                             this.caster.hp *= 2; this.caster.mp *= 2;
                             this.caster.buff = Buff.Attack;
                             this.caster.status = StatusEffect.None;
-                            this.caster.variable = 0;
+                            this.caster.voidTurns = 0;
                         }
                     }
                     else if (this.id == Attack.Type.Curse)    // Knight: Curse

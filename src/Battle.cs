@@ -66,8 +66,6 @@ namespace Tactics
                     hardenemies = new int[] { 14 };
                     map = new Map(id);
                     break;
-                // There is no case 7; encounter 7, like every other unlisted id, takes the default
-                // branch.
                 case 8:
                     enemies = new int[] { 1, 1, 1, 43 };
                     hardenemies = new int[] {};
@@ -158,8 +156,6 @@ namespace Tactics
                     hardenemies = new int[] { 58 };
                     map = new Map(id);
                     break;
-                // Case order has no effect on matching; 41 sits after 44 but is still matched by
-                // value.
                 case 41:
                     // This is the largest lineup here, 18 enemies, mostly actor 74, so any
                     // fixed-size spawn slots on map 41 must hold at least this many.

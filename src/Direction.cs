@@ -51,9 +51,9 @@ namespace Tactics
         /// Index order is clockwise from North (0 N, 1 E, 2 S, 3 W), which differs from the enum
         /// order used by toInt.
         /// </summary>
-        public Direction(int iter)
+        public Direction(int index)
         {
-            switch (iter)
+            switch (index)
             {
                 case 0: dir = Dir.North; break;
                 case 1: dir = Dir.East; break;

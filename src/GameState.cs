@@ -149,7 +149,7 @@ namespace Tactics
             List<Actor> targets = new List<Actor>();
             foreach (Actor actor in actors)
             {
-                if (affected[(int)Math.Round(actor.x), (int)Math.Round(actor.y)])
+                if (affected[actor.ix, actor.iy])
                 {
                     targets.Add(actor);
                 }

@@ -25,7 +25,7 @@ namespace Tactics
         public int[,] actorPlacement;
         public bool[,] highlight1, highlight2, highlight3;
         public Actor selectedActor;
-        public bool showActorB;
+        public bool showActors;
         public int cx = -1, cy = -1;
 
         public static void init()
@@ -204,7 +204,7 @@ namespace Tactics
                             g.spriteBatch.Draw(blockTop, pos, g.makeColor(Color.White, 0.6f));
                         }
                     }
-                    if (showActorB)
+                    if (showActors)
                     {
                         foreach (Actor actor in gs.actors)
                         {

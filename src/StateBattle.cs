@@ -1877,7 +1877,7 @@ namespace Tactics
 				int bas = g.map.height(centerX, centerY) * 16;
 				holdingRightButton = g.keys.held(Keys.Space) || g.mouse.rHeld();
 				g.gd.Clear(new Color(40, 40, 40));
-				g.map.showActorB = true;
+				g.map.showActors = true;
 				Actor act;
 				int cx, cy;
 				bool[,] restrict;
