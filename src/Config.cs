@@ -166,14 +166,14 @@ namespace Tactics
         public void Load()
         {
             StreamReader sr;
-            Stream name;
+            Stream stream;
             try
             {
                 // The file is opened as a title resource, with ".ini" appended to the configured
                 // name. Any failure, such as a missing file, leaves the settings empty without
                 // raising an error.
-                name = TitleContainer.OpenStream(_configFile + ".ini");
-                sr = new StreamReader(name);
+                stream = TitleContainer.OpenStream(_configFile + ".ini");
+                sr = new StreamReader(stream);
                 using (sr)
                 {
                     Load(sr);

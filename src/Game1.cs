@@ -12,7 +12,6 @@ namespace Tactics
         public const bool TRIAL = false;
 
         GraphicsDeviceManager graphics;
-        Texture2D backbuffer;
         int screenW;
         int screenH;
         int GCcount;
@@ -52,9 +51,9 @@ namespace Tactics
                 // the screen's shape.
                 float aspect = (float)GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width / (float)GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height;
 
-                if (g.config.GetNum("monitor_y") > 0)
+                if (g.config.GetNum(Config.SCREEN_Y) > 0)
                 {
-                    screenH = (int)g.config.GetNum("monitor_y");
+                    screenH = (int)g.config.GetNum(Config.SCREEN_Y);
                 }
                 else if (GraphicsDevice.DisplayMode.Height > 800)
                 {
@@ -65,9 +64,9 @@ namespace Tactics
                     screenH = 600;
                 }
 
-                if (g.config.GetNum("monitor_x") > 0)
+                if (g.config.GetNum(Config.SCREEN_X) > 0)
                 {
-                    screenW = (int)g.config.GetNum("monitor_x");
+                    screenW = (int)g.config.GetNum(Config.SCREEN_X);
                 }
                 else
                 {
@@ -76,7 +75,7 @@ namespace Tactics
                     screenW = Math.Min((int)(screenH * aspect), 1280);
                 }
 
-                if (g.config.GetBool("full_screen"))
+                if (g.config.GetBool(Config.FULL_SCREEN))
                 {
                     graphics.ToggleFullScreen();
                 }
@@ -93,18 +92,18 @@ namespace Tactics
                 // from the config are clamped to at least 400x300 and at most the window.
                 int scale = 2;
 
-                if (g.config.GetNum("game_x") > 0)
+                if (g.config.GetNum(Config.GAME_X) > 0)
                 {
-                    g.bufferW = (int)g.clamp(g.config.GetNum("game_x"), 400L, screenW);
+                    g.bufferW = (int)g.clamp(g.config.GetNum(Config.GAME_X), 400L, screenW);
                 }
                 else
                 {
                     g.bufferW = screenW / scale;
                 }
 
-                if (g.config.GetNum("game_y") > 0)
+                if (g.config.GetNum(Config.GAME_Y) > 0)
                 {
-                    g.bufferH = (int)g.clamp(g.config.GetNum("game_y"), 300L, screenH);
+                    g.bufferH = (int)g.clamp(g.config.GetNum(Config.GAME_Y), 300L, screenH);
                 }
                 else
                 {
@@ -270,8 +269,8 @@ namespace Tactics
             }
             finally
             {
-                // No sleep while loading: MonoGame runs the loader thread's texture and font work
-                // on this thread between frames, so a longer frame only slows the loader down.
+                // MonoGame runs the loader thread's texture and font work on this thread between
+                // frames, so a longer frame would only slow the loader down.
                 g.loadlock.WaitOne();
             }
         }
@@ -309,10 +308,9 @@ namespace Tactics
                 g.spriteBatch.End();
 
                 GraphicsDevice.SetRenderTarget(null);
-                backbuffer = g.render;
                 g.spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
                 graphics.GraphicsDevice.SamplerStates[0] = SamplerState.PointClamp;
-                g.spriteBatch.Draw(backbuffer, new Rectangle(0, 0, screenW, screenH), Color.White);
+                g.spriteBatch.Draw(g.render, new Rectangle(0, 0, screenW, screenH), Color.White);
                 g.spriteBatch.End();
 
                 base.Draw(gameTime);

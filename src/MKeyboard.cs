@@ -13,7 +13,7 @@ namespace Tactics {
         KeyboardState laststate;
 
         public MKeyboard() {
-            currentstate = Microsoft.Xna.Framework.Input.Keyboard.GetState();
+            currentstate = Keyboard.GetState();
             this.laststate = currentstate;
         }
 
@@ -23,7 +23,7 @@ namespace Tactics {
         /// </summary>
         public void Update() {
             laststate = currentstate;
-            currentstate = Microsoft.Xna.Framework.Input.Keyboard.GetState();
+            currentstate = Keyboard.GetState();
         }
 
         /// <summary>

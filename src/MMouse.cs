@@ -14,7 +14,7 @@ namespace Tactics
 
         public MMouse()
         {
-            currentstate = Microsoft.Xna.Framework.Input.Mouse.GetState();
+            currentstate = Mouse.GetState();
             // Starting both states equal keeps a button held at startup from counting as a click.
             laststate = currentstate;
         }
@@ -22,7 +22,7 @@ namespace Tactics
         public void Update()
         {
             laststate = currentstate;
-            currentstate = Microsoft.Xna.Framework.Input.Mouse.GetState();
+            currentstate = Mouse.GetState();
             // Cleared every frame, so a consumer can mark the mouse used for this frame only.
             handled = false;
         }

@@ -143,9 +143,8 @@ namespace Tactics
             controls = new ControlArray();
             // Fence so the fields set above are written before the content-loading thread starts
             // reading shared state.
-            System.Threading.Thread.MemoryBarrier();
-            System.Threading.ThreadStart ts = new ThreadStart(g.init);
-            g.initThread = new Thread(ts);
+            Thread.MemoryBarrier();
+            g.initThread = new Thread(new ThreadStart(g.init));
             g.initThread.Start();
             deviceLoaded = false;
             // The selector returns at once. StorageDeviceSelected runs later on another thread and
@@ -373,7 +372,6 @@ namespace Tactics
                     if (g.players.finishedSetDevice(1))
                     {
                         loadCampaign();
-                        break;
                     }
                     break;
             }
@@ -426,12 +424,12 @@ namespace Tactics
                             // are ready.
                             loadtimer = Math.Min(loadtimer, timer1);
                             loadtimer--;
-                            Color c = g.makeColor(Color.White, ((float)1.1 - ((float)Math.Abs(timer1 - 150) / 150)));
+                            Color c = g.makeColor(Color.White, (1.1f - ((float)Math.Abs(timer1 - 150) / 150)));
                             pos.X = ((g.bufferW / 2) - (logo.Width / 2));
                             pos.Y = ((g.bufferH / 2) - 85);
                             g.spriteBatch.Draw(logo, pos, c);
                             pos.X = ((g.bufferW / 2) - (MWtitle.Width / 2));
-                            pos.Y = (float)((g.bufferH / 2) + 45);
+                            pos.Y = (g.bufferH / 2) + 45;
                             g.spriteBatch.Draw(MWtitle, pos, c);
                         }
                     }
@@ -440,7 +438,7 @@ namespace Tactics
                         // The text is centred on "Loading..." so the animated dots do not move it
                         // sideways.
                         pos = new Vector2((int)((g.bufferW / 2) - g.fontLarger.MeasureString("Loading...").X / 2), g.bufferH / 2 - 8);
-                        g.spriteBatch.DrawString(g.fontLarger, "Loading" + g.elipsis(), (Vector2)pos, Color.Goldenrod);
+                        g.spriteBatch.DrawString(g.fontLarger, "Loading" + g.elipsis(), pos, Color.Goldenrod);
                     }
                     break;
                 case EMenuState.MainMenu:
@@ -475,13 +473,13 @@ namespace Tactics
                         {
                             tp = animCounter;
                             pos = new Vector2((cx - 9), 123 + (100 - tp) * 0.2f);
-                            g.spriteBatch.Draw(ball, pos, g.makeColor(Color.White, ((float)tp / (float)100)));
+                            g.spriteBatch.Draw(ball, pos, g.makeColor(Color.White, (tp / 100f)));
                             pos = new Vector2((cx - (cloud1.Width / 2)), (tp / 10) - 10);
-                            g.spriteBatch.Draw(cloud1, pos, g.makeColor(Color.White, ((float)tp / (float)200) + (float)0.5));
+                            g.spriteBatch.Draw(cloud1, pos, g.makeColor(Color.White, (tp / 200f) + 0.5f));
                             pos = new Vector2((cx - (cloud2.Width / 2)), (tp / 6) - 16);
-                            g.spriteBatch.Draw(cloud2, pos, g.makeColor(Color.White, ((float)tp / (float)200) + (float)0.5));
+                            g.spriteBatch.Draw(cloud2, pos, g.makeColor(Color.White, (tp / 200f) + 0.5f));
                             pos = new Vector2((cx - (cloud3.Width / 2)), (tp / 3) - 34);
-                            g.spriteBatch.Draw(cloud3, pos, g.makeColor(Color.White, ((float)tp / (float)200) + (float)0.5));
+                            g.spriteBatch.Draw(cloud3, pos, g.makeColor(Color.White, (tp / 200f) + 0.5f));
                         }
                         else if (animCounter < 130)
                         {
@@ -489,17 +487,17 @@ namespace Tactics
                             for (int i = 0; i < 3; i++)
                             {
                                 pos = new Vector2((cx - 8), (i * 48) - 20);
-                                g.spriteBatch.Draw(ASprite.images[45], pos, g.makeColor(Color.White, ((float)30 - tp) / (float)30));
+                                g.spriteBatch.Draw(ASprite.images[45], pos, g.makeColor(Color.White, (30f - tp) / 30f));
                             }
                             Rectangle flash = new Rectangle(0, 0, g.bufferW, g.bufferH);
                             if (tp < 10)
                             {
-                                g.spriteBatch.Draw(g.pixel, flash, g.makeColor(Color.White, ((float)10 - tp) / (float)10));
+                                g.spriteBatch.Draw(g.pixel, flash, g.makeColor(Color.White, (10f - tp) / 10f));
                             }
                             pos = new Vector2((cx - 17), 116 + bounce);
                             // pulseloop only reaches 59, so |30 - p| goes from 30 to 0 and back,
                             // and the alpha swings between 0 and 1.
-                            g.spriteBatch.Draw(ASprite.images[13], pos, g.makeColor(Color.Black, ((float)30 - Math.Abs(30 - pulseloop)) / (float)30));
+                            g.spriteBatch.Draw(ASprite.images[13], pos, g.makeColor(Color.Black, (30f - Math.Abs(30 - pulseloop)) / 30f));
                             pos = new Vector2((cx - 9), 123 + bounce);
                             g.spriteBatch.Draw(ball, pos, Color.White);
                         }
@@ -510,7 +508,7 @@ namespace Tactics
                                 b.Draw();
                             }
                             pos = new Vector2((cx - 17), 116 + bounce);
-                            g.spriteBatch.Draw(ASprite.images[13], pos, g.makeColor(Color.Black, ((float)30 - Math.Abs(30 - pulseloop)) / (float)30));
+                            g.spriteBatch.Draw(ASprite.images[13], pos, g.makeColor(Color.Black, (30f - Math.Abs(30 - pulseloop)) / 30f));
                             pos = new Vector2((cx - 9), 123 + bounce);
                             g.spriteBatch.Draw(ball, pos, Color.White);
                         }
