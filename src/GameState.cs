@@ -56,7 +56,7 @@ namespace Tactics
         /// <summary>
         /// Within one owner the actor with the highest order acts first. When player 2 has no one
         /// left it moves on to player 1, and player 0 moves on to player 2. When nobody is found,
-        /// activePlayer falls back to 0. Player 1 has no fallback, so an empty result for player 1
+        /// activePlayer falls back to 0. Player 1 moves on to no one. Only an empty actor list
         /// leaves activePlayer as it was.
         /// </summary>
         public Actor NextActor(int player)
